@@ -259,7 +259,7 @@ public class Map : MonoBehaviour {
         // GetAvailablePosition checks for.
         if (isComputer == false)
         {
-            Main.ins.m_Player_Cam.cameraLookAt = skins.transform;
+            Main.ins.m_Player_Cam.m_Target = skins.transform;
             skins.tag = "Player";
             var playerHead = GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/headModel/Cube"), skins.transform);
             playerHead.name = "Cube";

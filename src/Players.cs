@@ -668,11 +668,9 @@ public class Players : MonoBehaviour
     /// </summary>
     void ClearTrailCollider()
     {
-        // Objects are recycled under the key "shadow" but created under "collider" in
-        // SetColliderTrial.
         foreach (var t in trailColliders)
         {           
-            Map.RecycleObject("shadow", t);
+            Map.RecycleObject("collider", t);
         }
 
     }
@@ -725,7 +723,7 @@ public class Players : MonoBehaviour
 
                     killer._killNum += 1;
                     EventCenter.Broadcast(MyEventType.UIGameShowKill, "Kill", players.Zone1.Color);
-                    EventCenter.Broadcast(MyEventType.UIGameUpdateScore, _zonePercent, _killNum);
+                    EventCenter.Broadcast(MyEventType.UIGameUpdateScore, killer._zonePercent, killer._killNum);
                 }
 
                 Die(true);
