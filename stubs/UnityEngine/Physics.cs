@@ -130,6 +130,7 @@ namespace UnityEngine
     public static class Physics
     {
         static List<(Component, Component)> _pairs = new List<(Component, Component)>();
+        static Dictionary<Collider, Bounds> _bounds = new Dictionary<Collider, Bounds>();
 
         static bool Live(Component c)
         {
@@ -149,7 +150,9 @@ namespace UnityEngine
         internal static void Step()
         {
             var now = new List<(Component, Component)>();
-            Overlaps(Engine.Live<Collider>().FindAll(c => c.enabled), c => c.bounds, (a, b) => a.Intersects(b), now);
+            List<Collider> colliders = Engine.Live<Collider>().FindAll(c => c.enabled);
+            _bounds = new Dictionary<Collider, Bounds>();
+            Overlaps(colliders, c => _bounds[c] = c.bounds, (a, b) => a.Intersects(b), now);
             Overlaps(Engine.Live<Collider2D>().FindAll(c => c.enabled), c => (c.WorldPoints, c.Radius),
                 (a, b) => Geometry.Overlap(a.WorldPoints, a.Radius, b.WorldPoints, b.Radius), now);
             var nowSet = new HashSet<(Component, Component)>(now);
@@ -170,6 +173,19 @@ namespace UnityEngine
                 {
                     Notify(a, b, a is Collider ? "OnTriggerEnter" : "OnTriggerEnter2D");
                 }
+            }
+        }
+
+        /// <summary>
+        /// Sends the exits of a collider about to be destroyed, while its object is still whole.
+        /// </summary>
+        internal static void Forget(Predicate<Component> destroyed)
+        {
+            List<(Component, Component)> gone = _pairs.FindAll(p => destroyed(p.Item1) || destroyed(p.Item2));
+            _pairs.RemoveAll(p => destroyed(p.Item1) || destroyed(p.Item2));
+            foreach ((Component a, Component b) in gone)
+            {
+                Notify(a, b, a is Collider ? "OnTriggerExit" : "OnTriggerExit2D");
             }
         }
 
@@ -212,7 +228,7 @@ namespace UnityEngine
 
         /// <summary>
         /// Every live 3D collider the ray crosses within maxDistance; as in Unity, not those it
-        /// starts inside.
+        /// starts inside, and each where the last physics step left it.
         /// </summary>
         public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance)
         {
@@ -224,7 +240,10 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                Bounds b = c.bounds;
+                if (!_bounds.TryGetValue(c, out Bounds b))
+                {
+                    b = c.bounds;
+                }
                 float enter = 0, exit = maxDistance;
                 bool inside = true;
                 for (int axis = 0; axis < 3 && enter <= exit; axis++)
