@@ -19,8 +19,8 @@ public class ClaimTests : GameTest
         Assert.False(human._isDead);
         Assert.True(human.Zone1.GetMeshArea() > area + 0.5f);
         Assert.Equal(GroundMesh.ins.GetPercent(human.Zone1.GetMeshArea()), human._zonePercent);
-        Assert.Equal(human._zonePercent.ToString("F2") + "%", Program.Find<Text>("Text").text);
-        Assert.Equal(human._zonePercent.ToString("F2") + "%", UIManger.instance.dicUI["UIGame"].transform.Find("UpdateProgress/Text").GetComponent<Text>().text);
+        Assert.Equal(human._zonePercent.ToString("F2") + "%", HudText("Text").text);
+        Assert.Equal(human._zonePercent.ToString("F2") + "%", HudText("UpdateProgress/Text").text);
         Assert.Equal(0, human.lineRenderer.positionCount);
     }
 
@@ -73,8 +73,8 @@ public class ClaimTests : GameTest
 
         Assert.True(bot == null);
         Assert.Equal(1, human._killNum);
-        Assert.Equal("1", Program.Find<Text>("UpdateKillNum").text);
-        Assert.Equal("Kill", Program.Find<Text>("textKill").text);
+        Assert.Equal("1", HudText("UpdateKillNum").text);
+        Assert.Equal("Kill", HudText("textKill").text);
     }
 
     [Fact]

@@ -2,6 +2,7 @@ using System.Collections;
 using System.Globalization;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 // The engine stand-in and the game keep static state, so tests run one at a time.
@@ -51,6 +52,14 @@ public abstract class GameTest
     }
 
     protected static Players Human { get { return ZoneManager.Instance.GetPlayerByID(1); } }
+
+    /// <summary>
+    /// A Text of the game's HUD by its path under the UIGame panel.
+    /// </summary>
+    protected static Text HudText(string path)
+    {
+        return UIManger.instance.dicUI["UIGame"].transform.Find(path).GetComponent<Text>();
+    }
 
     /// <summary>
     /// Holds the mouse toward (x, y) from the screen's centre, where the camera keeps the human.

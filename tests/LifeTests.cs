@@ -84,6 +84,6 @@ public class LifeTests : GameTest
 
         Assert.Equal("Alice", Human.name);
         Assert.Equal(ColorManager.Instance.PlayerColorIndex, Human.Zone1.IndexColor);
-        Assert.Equal("0.66%", UIManger.instance.dicUI["UIGame"].transform.Find("UpdateProgress/Text").GetComponent<Text>().text);
+        Assert.Equal("0.66%", HudText("UpdateProgress/Text").text);
     }
 }
