@@ -26,7 +26,7 @@ public class GeometryTests
     {
         Assert.Equal(3, TriangulatedArea(L), 4);
         Assert.Equal(3, TriangulatedArea(L.Reverse().ToArray()), 4);
-        Assert.Empty(new TriangulatorOLD(new[] { Vector2.zero, Vector2.one }).Triangulate());
+        Assert.Empty(new TriangulatorOLD(new[] { Vector2.zero, new Vector2(1, 1) }).Triangulate());
     }
 
     [Fact]

@@ -112,7 +112,6 @@ namespace UnityEngine
     {
         public Collider collider;
         public Vector3 point;
-        public float distance;
     }
 
     public struct RaycastHit2D
@@ -264,7 +263,7 @@ namespace UnityEngine
                 }
                 if (!inside && enter <= exit)
                 {
-                    hits.Add(new RaycastHit { collider = c, point = origin + dir * enter, distance = enter });
+                    hits.Add(new RaycastHit { collider = c, point = origin + dir * enter });
                 }
             }
             return hits.ToArray();
