@@ -136,7 +136,7 @@ namespace UnityEngine
             return Engine.IsLive(c) && (c is Collider c3 ? c3.enabled : ((Collider2D)c).enabled);
         }
 
-        static bool InMask(Component c, int layerMask)
+        internal static bool InMask(Component c, int layerMask)
         {
             return (layerMask & (1 << c.gameObject.layer)) != 0;
         }
@@ -315,7 +315,7 @@ namespace UnityEngine
             var best = new RaycastHit2D { fraction = float.MaxValue };
             foreach (Collider2D c in Engine.Live<Collider2D>())
             {
-                if (!c.enabled || (layerMask & (1 << c.gameObject.layer)) == 0)
+                if (!c.enabled || !Physics.InMask(c, layerMask))
                 {
                     continue;
                 }
@@ -331,7 +331,7 @@ namespace UnityEngine
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask)
         {
             Vector2[] circle = { point };
-            return Engine.Live<Collider2D>().FindAll(c => c.enabled && (layerMask & (1 << c.gameObject.layer)) != 0
+            return Engine.Live<Collider2D>().FindAll(c => c.enabled && Physics.InMask(c, layerMask)
                 && Geometry.Overlap(circle, radius, c.WorldPoints, c.Radius)).ToArray();
         }
     }
