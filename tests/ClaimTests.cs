@@ -29,8 +29,7 @@ public class ClaimTests : GameTest
     {
         Players human = StartAlone();
         // A rival that stands still, its zone lying across the top of the human's loop.
-        Players rival = Main.ins.m_Map.CreateTracker(Main.ins.m_Map._playPrefabs, human.transform.position + new Vector3(0.55f, 2.9f, 0), "Rival", true, 9);
-        rival.start_Game = false;
+        Players rival = StillBot(human.transform.position + new Vector3(0.55f, 2.9f, 0), 9);
         Play("wait 0.1");
         float rivalArea = rival.Zone1.GetMeshArea();
 
@@ -46,8 +45,7 @@ public class ClaimTests : GameTest
     public void ARivalStandingInsideTheLoopDies()
     {
         Players human = StartAlone();
-        Players rival = Main.ins.m_Map.CreateTracker(Main.ins.m_Map._playPrefabs, human.transform.position + new Vector3(0.55f, 2f, 0), "Rival", true, 9);
-        rival.start_Game = false;
+        Players rival = StillBot(human.transform.position + new Vector3(0.55f, 2f, 0), 9);
         Play("wait 0.1");
 
         WalkLoop();

@@ -54,6 +54,16 @@ public abstract class GameTest
     protected static Players Human { get { return ZoneManager.Instance.GetPlayerByID(1); } }
 
     /// <summary>
+    /// A bot that stands still (it has no IA), made as Map makes players.
+    /// </summary>
+    protected static Players StillBot(Vector3 position, int id)
+    {
+        Players bot = Main.ins.m_Map.CreateTracker(Main.ins.m_Map._playPrefabs, position, "Bot" + id, true, id);
+        bot.start_Game = false;
+        return bot;
+    }
+
+    /// <summary>
     /// A Text of the game's HUD by its path under the UIGame panel.
     /// </summary>
     protected static Text HudText(string path)

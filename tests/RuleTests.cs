@@ -15,16 +15,6 @@ public class RuleTests : GameTest
         return new GameObject("Zone").AddComponent<MeshZone>();
     }
 
-    /// <summary>
-    /// A bot that stands still (it has no IA), made as Map makes players.
-    /// </summary>
-    static Players StillBot(Vector3 position, int id)
-    {
-        Players bot = Main.ins.m_Map.CreateTracker(Main.ins.m_Map._playPrefabs, position, "Bot" + id, true, id);
-        bot.start_Game = false;
-        return bot;
-    }
-
     [Fact]
     public void BroadcastReachesEveryListenerWithItsArguments()
     {
