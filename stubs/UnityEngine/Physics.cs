@@ -13,13 +13,16 @@ namespace UnityEngine
 
         public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 
-        internal static Bounds WorldBounds(Transform t, Vector3 center, Vector3 size)
+        /// <summary>
+        /// The axis-aligned bounds of a box once its corners are carried into world space.
+        /// </summary>
+        internal static Bounds WorldBounds(Vector3 center, Vector3 size, Func<Vector3, Vector3> toWorld)
         {
             var corners = new Vector3[8];
             for (int i = 0; i < 8; i++)
             {
                 var corner = new Vector3((i & 1) == 0 ? -0.5f : 0.5f, (i & 2) == 0 ? -0.5f : 0.5f, (i & 4) == 0 ? -0.5f : 0.5f);
-                corners[i] = t.TransformPoint(center + Vector3.Scale(corner, size));
+                corners[i] = toWorld(center + Vector3.Scale(corner, size));
             }
             return Bounds.FromPoints(corners);
         }
@@ -30,7 +33,7 @@ namespace UnityEngine
         public Vector3 center;
         public Vector3 size = Vector3.one;
 
-        public override Bounds bounds { get { return WorldBounds(transform, center, size); } }
+        public override Bounds bounds { get { return WorldBounds(center, size, transform.TransformPoint); } }
 
         /// <summary>
         /// As in Unity, a box added beside a mesh takes the mesh's bounds.
@@ -51,7 +54,7 @@ namespace UnityEngine
         public Vector3 center;
         public float radius = 0.5f;
 
-        public override Bounds bounds { get { return WorldBounds(transform, center, Vector3.one * radius * 2); } }
+        public override Bounds bounds { get { return WorldBounds(center, Vector3.one * radius * 2, transform.TransformPoint); } }
     }
 
     public abstract class Collider2D : Component
@@ -279,25 +282,12 @@ namespace UnityEngine
         /// </summary>
         public static bool CheckBox(Vector3 center, Vector3 halfExtents, Quaternion orientation, int layerMask)
         {
-            var box = new Bounds(center, Vector3.zero);
+            Bounds box = Collider.WorldBounds(Vector3.zero, halfExtents * 2, p => center + orientation * p);
             foreach (Collider c in Engine.Live<Collider>())
             {
-                if (c.enabled && InMask(c, layerMask))
+                if (c.enabled && InMask(c, layerMask) && box.Intersects(c.bounds))
                 {
-                    if (box.extents == Vector3.zero)
-                    {
-                        var corners = new Vector3[8];
-                        for (int i = 0; i < 8; i++)
-                        {
-                            var corner = new Vector3((i & 1) == 0 ? -1 : 1, (i & 2) == 0 ? -1 : 1, (i & 4) == 0 ? -1 : 1);
-                            corners[i] = center + orientation * Vector3.Scale(corner, halfExtents);
-                        }
-                        box = Bounds.FromPoints(corners);
-                    }
-                    if (box.Intersects(c.bounds))
-                    {
-                        return true;
-                    }
+                    return true;
                 }
             }
             return false;
