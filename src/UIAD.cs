@@ -82,27 +82,27 @@ public class UIAD : UIBase
                 // num ensures each threshold updates the text only once per countdown.
                 if (hp.fillAmount < 0.8 && num == 0)
                 {
-                    text.text = (a - 1).ToString();
+                    text.text = (--a).ToString();
                     num++;
                 }
                 else if (hp.fillAmount < 0.6 && num == 1)
                 {
-                    text.text = (a - 1).ToString();
+                    text.text = (--a).ToString();
                     num++;
                 }
                 else if (hp.fillAmount < 0.4 && num == 2)
                 {
-                    text.text = (a - 1).ToString();
+                    text.text = (--a).ToString();
                     num++;
                 }
                 else if (hp.fillAmount < 0.2 && num == 3)
                 {
-                    text.text = (a - 1).ToString();
+                    text.text = (--a).ToString();
                     num++;
                 }
                 else if (hp.fillAmount < 0 && num == 4)
                 {
-                    text.text = (a - 1).ToString();
+                    text.text = (--a).ToString();
                     num = 0;
                 }
             }

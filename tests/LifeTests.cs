@@ -23,7 +23,8 @@ public class LifeTests : GameTest
         Assert.True(Open("UIAD"));
         Assert.False(Open("UIGame"));
         Play("wait 1");
-        Assert.True(Program.Find<Image>("Hp").fillAmount < 1);
+        Assert.True(Program.Find<Image>("Hp").fillAmount < 0.6f);
+        Assert.Equal("3", Program.Find<Text>("Text").text);
 
         Play("click Relive");
 
