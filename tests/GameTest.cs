@@ -1,6 +1,8 @@
 using System.Collections;
 using System.Globalization;
+using System.IO;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -13,6 +15,15 @@ using Xunit;
 /// </summary>
 public abstract class GameTest
 {
+    /// <summary>
+    /// The tests run in a folder of their own, so PlayerPrefs.txt is not left in the checkout.
+    /// </summary>
+    [ModuleInitializer]
+    internal static void EnterTempFolder()
+    {
+        Directory.SetCurrentDirectory(Directory.CreateTempSubdirectory("game-tests").FullName);
+    }
+
     protected GameTest()
     {
         CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;

@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -48,5 +49,43 @@ public class PlayTests
         Assert.Contains(" id=3 ", shows[1]);
         Assert.Contains("Umeng: onPause\nUmeng: onResume", log.Replace("\r", ""));
         Assert.EndsWith("Umeng: onKillProcess", log.TrimEnd());
+    }
+
+    /// <summary>
+    /// Runs play as its own process in that folder, as a user starts it there.
+    /// </summary>
+    static string RunIn(string folder, string commands)
+    {
+        var start = new ProcessStartInfo("dotnet")
+        {
+            WorkingDirectory = folder,
+            RedirectStandardInput = true,
+            RedirectStandardOutput = true
+        };
+        start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "play.dll"));
+        using (Process play = Process.Start(start))
+        {
+            play.StandardInput.Write(commands);
+            play.StandardInput.Close();
+            string screen = play.StandardOutput.ReadToEnd();
+            play.WaitForExit();
+            return screen;
+        }
+    }
+
+    [Fact]
+    public void ANewRunInTheSameFolderOffersTheNameTypedBefore()
+    {
+        string folder = Directory.CreateTempSubdirectory("play").FullName;
+        try
+        {
+            RunIn(folder, "type Alice\nclick StartBtn\n");
+
+            Assert.Contains("InputName: text \"\" placeholder \"Alice\"", RunIn(folder, "show\n"));
+        }
+        finally
+        {
+            Directory.Delete(folder, true);
+        }
     }
 }

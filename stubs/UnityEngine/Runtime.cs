@@ -1,9 +1,11 @@
 // Plain stand-in for the Unity engine (not Unity itself): camera projection, screen, input, time,
-// logging, PlayerPrefs (in memory), Resources (assets the host registers by path) and yield
+// logging, PlayerPrefs (kept in PlayerPrefs.txt in the working folder), Resources (assets the host registers by path) and yield
 // instructions.
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
 
 namespace UnityEngine
 {
@@ -85,32 +87,73 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>
+    /// Values kept from one run to the next in a text file in the working folder, a line each:
+    /// type, key and value, split by tabs.
+    /// </summary>
     public static class PlayerPrefs
     {
-        static readonly Dictionary<string, object> _values = new Dictionary<string, object>();
+        const string FileName = "PlayerPrefs.txt";
+        static Dictionary<string, object> _values;
+
+        static Dictionary<string, object> Values
+        {
+            get
+            {
+                if (_values == null)
+                {
+                    _values = new Dictionary<string, object>();
+                    foreach (string line in File.Exists(FileName) ? File.ReadAllLines(FileName) : new string[0])
+                    {
+                        string[] parts = line.Split('\t', 3);
+                        _values[parts[1]] = parts[0] == "float" ? float.Parse(parts[2], CultureInfo.InvariantCulture)
+                            : parts[0] == "int" ? int.Parse(parts[2], CultureInfo.InvariantCulture) : (object)parts[2];
+                    }
+                }
+                return _values;
+            }
+        }
 
         public static float GetFloat(string key, float defaultValue = 0)
         {
-            return _values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
+            return Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
         }
 
         public static int GetInt(string key, int defaultValue = 0)
         {
-            return _values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
+            return Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
         }
 
         public static string GetString(string key, string defaultValue = "")
         {
-            return _values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
+            return Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
         }
 
-        public static void SetFloat(string key, float value) { _values[key] = value; }
-        public static void SetInt(string key, int value) { _values[key] = value; }
-        public static void SetString(string key, string value) { _values[key] = value; }
+        public static void SetFloat(string key, float value) { Set(key, value); }
+        public static void SetInt(string key, int value) { Set(key, value); }
+        public static void SetString(string key, string value) { Set(key, value); }
 
         public static void DeleteAll()
         {
-            _values.Clear();
+            Values.Clear();
+            Save();
+        }
+
+        static void Set(string key, object value)
+        {
+            Values[key] = value;
+            Save();
+        }
+
+        static void Save()
+        {
+            var lines = new List<string>();
+            foreach (KeyValuePair<string, object> v in Values)
+            {
+                string type = v.Value is float ? "float" : v.Value is int ? "int" : "string";
+                lines.Add(type + "\t" + v.Key + "\t" + Convert.ToString(v.Value, CultureInfo.InvariantCulture));
+            }
+            File.WriteAllLines(FileName, lines);
         }
     }
 
