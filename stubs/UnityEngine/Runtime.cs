@@ -1,6 +1,6 @@
 // Plain stand-in for the Unity engine (not Unity itself): camera projection, screen, input, time,
-// logging, PlayerPrefs (kept in PlayerPrefs.txt in the working folder), Resources (assets the host registers by path) and yield
-// instructions.
+// logging, PlayerPrefs (kept in PlayerPrefs.txt in the working folder), Resources (assets the host
+// registers by path) and yield instructions.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -135,7 +135,7 @@ namespace UnityEngine
 
         public static void DeleteAll()
         {
-            Values.Clear();
+            _values = new Dictionary<string, object>();
             Save();
         }
 
