@@ -66,6 +66,8 @@ public class UIAD : UIBase
 
         a = 5;
         hp.fillAmount = 1;
+        num = 0;
+        text.text = a.ToString();
         Hide(this);
     }
     // Update is called once per frame
@@ -119,6 +121,8 @@ public class UIAD : UIBase
                 // Reset the count and the bar so the next showing starts full.
                 a = 5;
                 hp.fillAmount = 1;
+                num = 0;
+                text.text = a.ToString();
                 Hide(this);
             }
         }
@@ -132,6 +136,8 @@ public class UIAD : UIBase
         a = 5;
         isReady = false;
         hp.fillAmount = 1;
+        num = 0;
+        text.text = a.ToString();
         UIBase gamess = UIManger.instance.dicUI["UIGame"].GetComponent<UIBase>();
         Show(gamess);
         Hide(this);
@@ -158,6 +164,8 @@ public class UIAD : UIBase
         a = 5;
         isReady = false;
         hp.fillAmount = 1;
+        num = 0;
+        text.text = a.ToString();
         UIBase gamess = UIManger.instance.dicUI["UIGame"].GetComponent<UIBase>();
         Show(gamess);
         Hide(this);

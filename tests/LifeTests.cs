@@ -58,7 +58,7 @@ public class LifeTests : GameTest
     }
 
     [Fact]
-    public void CountdownEndsTheGameAndHomeShowsTheBestScoreThenANewLife()
+    public void CountdownEndsTheGameAndHomeShowsTheBestScoreThenANewLifeCountingFromFive()
     {
         Play("type Alice");
         Players human = StartAlone();
@@ -86,5 +86,12 @@ public class LifeTests : GameTest
         Assert.Equal("Alice", Human.name);
         Assert.Equal(ColorManager.Instance.PlayerColorIndex, Human.Zone1.IndexColor);
         Assert.Equal("0.66%", HudText("UpdateProgress/Text").text);
+
+        CrossOwnTrail();
+
+        Assert.True(Open("UIAD"));
+        Assert.Equal("5", Program.Find<Text>("Text").text);
+        Play("wait 1");
+        Assert.Equal("3", Program.Find<Text>("Text").text);
     }
 }
