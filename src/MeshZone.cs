@@ -367,7 +367,7 @@ public class MeshZone : MonoBehaviour
 
 
         //起点: 保留的Vertex范围
-        if (indexB < geVertexToList.Count / 2f)
+        if (indexB <= geVertexToList.Count / 2f)
         {
             if (index_Out < index_Enter)
             {
@@ -444,9 +444,8 @@ public class MeshZone : MonoBehaviour
 
         //Set firstZone
         var ve2a = new Vector2[firstZoneList.Count];
-        // mesh_Vertices always takes the first zone, even when GenerateZoneMeshCut draws the
-        // second, larger one. The collider built from mesh_Vertices can then differ from the drawn
-        // mesh.
+        // mesh_Vertices takes the first zone here and the second below if GenerateZoneMeshCut
+        // draws the second, larger one.
         mesh_Vertices.Clear();
         for (int i = 0; i < firstZoneList.Count; i++)
         {
@@ -461,7 +460,11 @@ public class MeshZone : MonoBehaviour
             ve2b[i] = secondZoneList[i];
         }
         int resultIndex = GenerateZoneMeshCut(ve2a, ve2b);
-        GenerateMesh(ve2a, _shadow.GetComponent<MeshFilter>());
+        if (resultIndex == 2)
+        {
+            mesh_Vertices = ve2b.Select(v => (Vector3)v).ToList();
+        }
+        GenerateMesh(resultIndex == 1 ? ve2a : ve2b, _shadow.GetComponent<MeshFilter>());
         ClearMeshData();
 
         // resultIndex 1 means the first list had the larger or equal area and is drawn. The
@@ -511,11 +514,11 @@ public class MeshZone : MonoBehaviour
                 {
                     if (p.player_Id != own_Id && IsUserOverwhelmByCutter(p, kt_ve2b.ToList()))
                     {
-                        // If player 1 is caught, the method returns at once: player 1 is not
-                        // killed, and players later in the list are not checked.
+                        // Player 1 is not killed here; players later in the list are still
+                        // checked.
                         if (p.player_Id == 1)
                         {
-                            return;
+                            continue;
                         }
 
                         p.Die(true);
@@ -537,11 +540,12 @@ public class MeshZone : MonoBehaviour
         {
             if (p.Zone1 != null)
             {
-                // When the other player has a recorded exit vertex, that point is tested instead
-                // of the player's current position. Vector2.zero stands for "no exit".
+                // When the other player has a recorded exit vertex, that point, moved to world
+                // space, is tested instead of the player's current position. Vector2.zero stands
+                // for "no exit".
                 if (p.Zone1.GetExitPosition() != Vector2.zero)
                 {
-                    return MeshUtils.IsPointInside(p.Zone1.GetExitPosition(), concurrentZone);
+                    return MeshUtils.IsPointInside(p.Zone1.GetExitPosition() + (Vector2)p.Zone1.transform.position, concurrentZone);
                 }
                 else
                 {
@@ -588,8 +592,8 @@ public class MeshZone : MonoBehaviour
 
     public void CutZone(MeshZone concurrentZone, List<Vector2> cuttingPoints)
     {
-        // StartCutNew selects the collider and intersection based cut. The else branch runs only
-        // for a zone already marked IsDestroyed.
+        // StartCutNew selects the collider and intersection based cut. The else branch, like it,
+        // skips a zone already marked IsDestroyed.
         if (Main.ins.m_Map.StartCutNew)
         {
 
@@ -597,7 +601,7 @@ public class MeshZone : MonoBehaviour
         }
         else
         {
-            if (IsDestroyed)
+            if (!IsDestroyed)
             {
                 List<Vector2> newZon = new List<Vector2>();
                 newZon.AddRange(GetVertexToList(mesh_Vertices).ToList());
@@ -623,7 +627,7 @@ public class MeshZone : MonoBehaviour
                 // the shrinking list.
                 for (int i = newZon.Count - 1; i >= 0; i--)
                 {
-                    if (concurrentZone.IsPointInside(newZon[i], newZon) && !ManualPointsContain(concurrentZoneVertices, newZon[i]))
+                    if (concurrentZone.IsPointInside(newZon[i], concurrentZoneVertices) && !ManualPointsContain(concurrentZoneVertices, newZon[i]))
                     {
                         newZon.RemoveAt(i);
                         _firstCutIndex = i;
@@ -1083,7 +1087,8 @@ public class MeshZone : MonoBehaviour
 
     public void SetPlayerExitPosition(Vector3 position)
     {
-        SetIndexExit(position);
+        // The position is in world space and the vertices are local.
+        SetIndexExit(position - transform.position);
         if (mesh_Vertices.Count > 0)
         {
             // Snaps the exit to the nearest vertex, so later comparisons can find it exactly. If
@@ -1293,10 +1298,11 @@ public class MeshZone : MonoBehaviour
         }
         else
         {
+            // The sections are in world space and the exit is local to this zone.
             float oldDis1 = Mathf.Infinity;
             foreach (Vector2 v in section_1)
             {
-                float dis = Vector2.Distance(v, playerExitPosition);
+                float dis = Vector2.Distance(v, playerExitPosition + transform.position);
                 if (dis < oldDis1)
                 {
 
@@ -1307,7 +1313,7 @@ public class MeshZone : MonoBehaviour
             float oldDis2 = Mathf.Infinity;
             foreach (Vector2 v in section_2)
             {
-                float dis = Vector2.Distance(v, playerExitPosition);
+                float dis = Vector2.Distance(v, playerExitPosition + transform.position);
                 if (dis < oldDis2)
                 {
 
@@ -1462,9 +1468,7 @@ public class MeshZone : MonoBehaviour
         {
             indexZone = 2;
 
-            // Only the first list's count is checked here. An empty second list still reaches the
-            // centre average.
-            if (finalKeepZoneShort.Count <= 0) { return 2; }
+            if (finalKeepZoneLong.Count <= 0) { return 2; }
             List<Vector2> _concurrentZone = new List<Vector2>();
             _concurrentZone = finalKeepZoneLong;
             TriangulatorOLD tr = new TriangulatorOLD(vertices2DLong);

@@ -283,8 +283,8 @@ public class Players : MonoBehaviour
                 //线框跨帧修改
                 framTimeline += Time.deltaTime;
                 // A second timer appends to the same trials list, so points can come from both the
-                // 0.07 s timer above and this one.
-                if (framTimeline > frameTimeToline && last_Position != transform.position)
+                // 0.07 s timer above and this one, but not both in the same frame.
+                if (framTimeline > frameTimeToline && last_Position != transform.position && framTime > 0)
                 {
 
                     trials.Add(last_Position);
@@ -852,9 +852,10 @@ public class Players : MonoBehaviour
 
     public void Die(bool destroy = true)
     {
-        // _killed is never set true here, so repeated calls run this body again.
+        // Runs once until Respawn clears _killed.
         if (!_killed)
         {
+            _killed = true;
             if (player_Id == 1 && destroy)
             {
                 CopyZone();

@@ -24,6 +24,32 @@ public class ClaimTests : GameTest
         Assert.Equal(0, human.lineRenderer.positionCount);
     }
 
+    /// <summary>
+    /// Out at the top, round the right and the bottom, and back in at the bottom (exactly half of
+    /// the zone's 40 vertices from the exit) or on the left (the long way round).
+    /// </summary>
+    [Theory]
+    [InlineData(2.2f, 1.15f, 1f, 0f)]
+    [InlineData(2f, 2f, 1.2f, 0.6f)]
+    public void ALoopRoundTheZoneClaimsAllItEncloses(float down, float left, float up, float right)
+    {
+        Players human = StartAlone();
+        Vector3 centre = human.Zone1.transform.position;
+        Steer(0, 1, 0.8f);
+        Steer(1, 0, 1f);
+        Steer(0, -1, down);
+        Steer(-1, 0, left);
+        Steer(0, 1, up);
+        Steer(1, 0, right);
+        Play("release");
+
+        MeshZone zone = human.Zone1;
+        Assert.False(human._isDead);
+        Assert.True(zone.GetMeshArea() > 10);
+        Assert.True(zone.IsPointInside(centre));
+        Assert.Equal(zone.GetMeshArea(), MathUtils.GetPolygonSurface(zone.mesh_Vertices.Select(v => (Vector2)v).ToList()), 3);
+    }
+
     [Fact]
     public void ClaimAcrossARivalZoneCutsIt()
     {
@@ -52,6 +78,44 @@ public class ClaimTests : GameTest
 
         Assert.True(rival == null);
         Assert.Null(ZoneManager.Instance.GetPlayerByID(9));
+    }
+
+    [Fact]
+    public void ABotsLoopRoundTheHumanAndABotThatLeftItsZoneKillsTheBot()
+    {
+        Players human = StartAlone();
+        Vector3 h = human.transform.position;
+        Players cutter = StillBot(h + new Vector3(-4, 0, 0), 9);
+        Players other = StillBot(h + new Vector3(-1.5f, 1, 0), 10);
+        Play("wait 0.1");
+        // The other bot left its zone at the top, as Players records it.
+        other.Zone1.SetPlayerExitPosition(other.transform.position + new Vector3(0, 0.9f, 0));
+
+        // The cutter's trail, as Players hands it over on coming back in: out of its zone on the
+        // right and round both of them.
+        var trail = new[] { new Vector3(-3.1f, 0.4f), new Vector3(-2.5f, 2.8f), new Vector3(1.2f, 2.8f), new Vector3(1.2f, -2.8f), new Vector3(-2.5f, -2.8f), new Vector3(-3.1f, -0.4f) };
+        cutter.Zone1.BornMeshVertexPoint(trail.Select(p => p + h).ToList());
+        Play("wait 0.1");
+
+        Assert.True(other == null);
+        Assert.False(human._isDead);
+    }
+
+    [Fact]
+    public void ACutZoneKeepsTheSideItsOwnerLeftFrom()
+    {
+        Players human = StartAlone();
+        Vector3 h = human.transform.position;
+        Players cutter = StillBot(h + new Vector3(-4, 0, 0), 9);
+        Steer(0, 1, 0.8f);
+        MeshZone zone = human.Zone1;
+        Assert.True(Vector2.Distance(zone.playerExitPosition + zone.transform.position, h + Vector3.up) < 0.2f);
+
+        // The cutter's trail across the human's zone, as Players hands it to the zones it crossed.
+        zone.CutZone(cutter.Zone1, Enumerable.Range(0, 17).Select(i => (Vector2)(h + new Vector3(i * 0.25f - 2, -0.2f, 0))).ToList());
+
+        Assert.True(zone.IsPointInside(h + new Vector3(0, 0.6f, 0)));
+        Assert.False(zone.IsPointInside(h + new Vector3(0, -0.7f, 0)));
     }
 
     [Fact]
