@@ -96,8 +96,8 @@ public class IA : MonoBehaviour {
 
         //每次清理
         _waypointsPath.Clear();
-        // This has cleared _waypointsPath. Update calls this method every frame, so the path check
-        // in Update finds the list empty each frame.
+        // This has cleared _waypointsPath. Update calls this method again only once
+        // _stopDetectionUntil has passed, so the path is followed in between.
         return _avoitList;
     }
 
@@ -164,15 +164,15 @@ public class IA : MonoBehaviour {
     {
         List<Vector2> zonePoints = _zone.GetVertexToList(_zone.mesh_Vertices);
         // With no zone vertices yet, falls back to a point up to 3 units from the bot on each
-        // axis.
+        // axis, local to the zone like the vertices.
         if (zonePoints.Count <= 0)
         { //防御机制，更新区域以后更新增大到
 
             int x_dir = Random.Range(0, 2) == 1 ? -1 : 1;
             int y_dir = Random.Range(0, 2) == 1 ? -1 : 1;
 
-            return new Vector2(transform.position.x + Random.Range(0, 3f) * x_dir,
-                                transform.position.y + Random.Range(0, 3f) * y_dir);
+            return new Vector2(transform.localPosition.x + Random.Range(0, 3f) * x_dir,
+                                transform.localPosition.y + Random.Range(0, 3f) * y_dir);
         }
 
         // The int overload excludes the upper bound, so the index is always valid here.
@@ -255,7 +255,8 @@ public class IA : MonoBehaviour {
             }
 
             //右边和左边的人
-            ChooseAvoidingPath();
+            if (Time.time >= _stopDetectionUntil)
+                ChooseAvoidingPath();
 
             #region 检测项
 

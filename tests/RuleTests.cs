@@ -110,4 +110,24 @@ public class RuleTests : GameTest
         Assert.True(Vector2.Distance(path.vectorPath.Last(), to) < 1);
         Assert.All(path.vectorPath, p => Assert.True(Vector2.Distance(p, piece.transform.position) > 0.5f));
     }
+
+    [Fact]
+    public void ABotHeadsForTheNodesOfItsPath()
+    {
+        StartAlone();
+        while (!Main.ins.m_Map.SpawnPlayer(true))
+        {
+        }
+        Play("wait 0.1");
+        IA ia = ZoneManager.Instance.GetPlayerByID(3).GetComponent<IA>();
+        var heading = new List<Vector3>();
+        for (int i = 0; i < 6; i++)
+        {
+            Play("wait 0.05");
+            heading.Add(ia.GetCurrentDestination());
+        }
+
+        // The grid's nodes sit at the centres of its unit cells; the bot's waypoints do not.
+        Assert.Contains(heading, d => Mathf.Abs(System.Math.Abs(d.x % 1) - 0.5f) < 0.01f && Mathf.Abs(System.Math.Abs(d.y % 1) - 0.5f) < 0.01f);
+    }
 }
