@@ -44,13 +44,16 @@ public class UIAD : UIBase
 
         MoPubManager.OnRewardedVideoFailedEvent += FalsedTheVideo;
     }
+    void OnDestroy()
+    {
+        MoPubManager.OnRewardedVideoClosedEvent -= CloseVideoEvent;
+        MoPubManager.OnRewardedVideoFailedEvent -= FalsedTheVideo;
+    }
     void ShowADVideo()
     {
         isReady = false;
-        // The respawn call right after this revives the player without waiting for the video
-        // events.
+        // The video's closed or failed event revives or replaces the player.
         GameAD.ShowRewardedVideo(null);
-        FalsedVideoEvent();
     }
     /// <summary>
     /// Ends the game at once with the same steps as the countdown running out.
@@ -156,6 +159,9 @@ public class UIAD : UIBase
         Show(gamess);
 
         a = 5;
+        hp.fillAmount = 1;
+        num = 0;
+        text.text = a.ToString();
         Hide(this);
     }
     void FalsedVideoEvent()

@@ -33,8 +33,9 @@ public class LifeTests : GameTest
         Assert.False(human._isDead);
         Assert.True(human.Zone1.IsPointInside(human.transform.position));
 
-        Play("wait 0.5");
-        CrossOwnTrail();
+        // Out to the left and straight back into the trail.
+        Steer(-1, 0, 1.5f);
+        Steer(1, 0, 0.5f);
 
         Assert.False(Open("UIAD"));
         Assert.True(Open("UIEnd"));
