@@ -198,9 +198,9 @@ public class GroundMesh : MonoBehaviour
         {
             Destroy(_shadow.GetComponent<LineRenderer>());//删除画线
         }
-        if (_shadow.GetComponent<Collider>() != null)//如果阴影身上有碰撞组件
+        if (_shadow.GetComponent<Collider2D>() != null)//如果阴影身上有碰撞组件
         {
-            Destroy(_shadow.GetComponent<Collider>());//摧毁碰撞组件
+            Destroy(_shadow.GetComponent<Collider2D>());//摧毁碰撞组件
         }
         // 2001 is one past the default opaque queue (2000), so the shadow draws after standard
         // opaque geometry.

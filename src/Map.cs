@@ -102,7 +102,7 @@ public class Map : MonoBehaviour {
         {
             if (instance == null)
             {
-                instance = new Map();
+                instance = Main.ins.m_Map;
             }
             return instance;
         }
@@ -198,8 +198,9 @@ public class Map : MonoBehaviour {
     {
         Vector2 availablePos = GetAvailablePosition();
         Vector3 velocityPos = new Vector3(availablePos.x, availablePos.y, -0.4f);
-        // Reuses the given id. When no free spot is found the position is (0, 0), so the bot
-        // appears at the origin.
+        // Reuses the given id. (0, 0) marks a failed search, as in SpawnPlayer, so no bot is made.
+        if (availablePos == Vector2.zero)
+            return;
         CreateComeputer(velocityPos, id);
     }
 
@@ -314,11 +315,11 @@ public class Map : MonoBehaviour {
         var rg = 3f;
         Vector2 pos = GetAvailablePosition();
         // Vector2.zero marks a failed search. The human retries at once with a new point, each
-        // failure nesting another call, and false is returned even when the retry succeeds.
+        // failure nesting another call, and returns the retry's result.
         if (pos == Vector2.zero)
         {
             if (!isIA)
-                SpawnPlayer(false);
+                return SpawnPlayer(false);
             return false;
         }
 

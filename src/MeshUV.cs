@@ -20,12 +20,13 @@ public class MeshUV : MonoBehaviour
     }
 
     /// <summary>
-    /// Reassigns the arrays every frame so edits to them show live; triangle indices must stay
-    /// below the vertex count.
+    /// Clears the mesh and reassigns the arrays every frame so edits to them show live; triangle
+    /// indices must stay below the vertex count.
     /// </summary>
     void Update()
     {
         Mesh mesh = GetComponent<MeshFilter>().mesh;
+        mesh.Clear();
         mesh.vertices = newVertices;
         mesh.uv = newUV;
         mesh.triangles = newTriangles;

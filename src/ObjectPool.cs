@@ -17,9 +17,9 @@ public class ObjectPool : MonoBehaviour
 	}
 
   	public GameObject GetNext() {
-		for( int i = 1; i < m_poolSize; i++ ) {
+		for( int i = 0; i < m_poolSize; i++ ) {
             //do we have pooled, inactive instance?
-            m_index = (m_index + i) % m_poolSize;
+            m_index = (m_index + 1) % m_poolSize;
 			GameObject _object = m_pool[ m_index ];
 			if( _object.activeSelf == false ) {
 				_object.SetActive( true );

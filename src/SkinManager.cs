@@ -12,9 +12,7 @@ public class SkinManager : MonoBehaviour
         {
             if (instance == null)
             {
-                // Made with new instead of AddComponent, so this instance has no GameObject and
-                // gets no Unity callbacks.
-                instance = new SkinManager();
+                instance = new GameObject("SkinManager").AddComponent<SkinManager>();
 
             }
             return instance;

@@ -25,6 +25,6 @@ public class UIBase : MonoBehaviour
 
     public void Continue(UIBase uIBase)
     {
-        uIBase.gameObject.SetActive(false);
+        uIBase.gameObject.SetActive(true);
     }
 }

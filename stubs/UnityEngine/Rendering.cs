@@ -38,6 +38,14 @@ namespace UnityEngine
             set { _normals = (Vector3[])value.Clone(); }
         }
 
+        public void Clear()
+        {
+            _vertices = new Vector3[0];
+            _triangles = new int[0];
+            _uv = new Vector2[0];
+            _normals = new Vector3[0];
+        }
+
         /// <summary>
         /// Each vertex gets the mean of the normals of the triangles it belongs to; a triangle
         /// wound clockwise as seen from -z faces -z.
