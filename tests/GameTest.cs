@@ -32,10 +32,6 @@ public abstract class GameTest
         // The game's static listeners and Map's static pool outlive the scene; they are emptied
         // as a new run of the game would start them.
         ((IDictionary)typeof(EventCenter).GetField("_events", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
-        foreach (FieldInfo handlers in typeof(MoPubManager).GetFields(BindingFlags.NonPublic | BindingFlags.Static))
-        {
-            handlers.SetValue(null, null);
-        }
         while (!ReferenceEquals(Map.PullFromPool("collider"), null))
         {
         }
