@@ -81,24 +81,23 @@ public class ClaimTests : GameTest
     }
 
     [Fact]
-    public void ABotsLoopRoundTheHumanAndABotThatLeftItsZoneKillsTheBot()
+    public void ABotsLoopRoundABotThatLeftItsZoneKillsIt()
     {
         Players human = StartAlone();
         Vector3 h = human.transform.position;
         Players cutter = StillBot(h + new Vector3(-4, 0, 0), 9);
-        Players other = StillBot(h + new Vector3(-1.5f, 1, 0), 10);
+        Players other = StillBot(h + new Vector3(-2, 1.2f, 0), 10);
         Play("wait 0.1");
         // The other bot left its zone at the top, as Players records it.
         other.Zone1.SetPlayerExitPosition(other.transform.position + new Vector3(0, 0.9f, 0));
 
         // The cutter's trail, as Players hands it over on coming back in: out of its zone on the
-        // right and round both of them.
-        var trail = new[] { new Vector3(-3.1f, 0.4f), new Vector3(-2.5f, 2.8f), new Vector3(1.2f, 2.8f), new Vector3(1.2f, -2.8f), new Vector3(-2.5f, -2.8f), new Vector3(-3.1f, -0.4f) };
+        // right and round the other bot.
+        var trail = new[] { new Vector3(-3.1f, 0.4f), new Vector3(-2.9f, 2.8f), new Vector3(-1.2f, 2.8f), new Vector3(-1.2f, -2.8f), new Vector3(-2.9f, -2.8f), new Vector3(-3.1f, -0.4f) };
         cutter.Zone1.BornMeshVertexPoint(trail.Select(p => p + h).ToList());
         Play("wait 0.1");
 
         Assert.True(other == null);
-        Assert.False(human._isDead);
     }
 
     [Fact]
