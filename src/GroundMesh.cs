@@ -116,15 +116,15 @@ public class GroundMesh : MonoBehaviour
 
         Vector2[] vectors = new Vector2[points];
 
-        float angle = 360;
+        float degrees = 360;
 
         // 360 degrees in radians, 2π. Points start there and step back by 2π / Segments (about
         // 0.0628 with 100), so they run clockwise.
-        float radius = (Mathf.PI / 180) * angle;
+        float angle = Mathf.Deg2Rad * degrees;
 
-        float startAngle = radius;
+        float startAngle = angle;
 
-        var diffAngle = radius / Segments;
+        var diffAngle = angle / Segments;
 
 
         for (var i = 0; i < points; i++)

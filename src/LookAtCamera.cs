@@ -16,12 +16,11 @@ public class LookAtCamera : MonoBehaviour
 
     private void Update()
     {
-        Vector3 vector3 = m_Name.transform.position - Camera.main.transform.position;
-        // The constant is 180/PI, which turns radians into degrees; the angle is used about -z,
-        // unlike the player's turn.
-        float angle = Mathf.Atan2(vector3.y, vector3.x) * 57.29577951308232f;
+        Vector3 fromCamera = m_Name.transform.position - Camera.main.transform.position;
+        // The angle is used about -z, unlike the player's turn.
+        float angle = Mathf.Atan2(fromCamera.y, fromCamera.x) * Mathf.Rad2Deg;
         angle -= 90;
-        Quaternion to = Quaternion.AngleAxis(angle, new Vector3(0, 0, 1f) * -1);
+        Quaternion to = Quaternion.AngleAxis(angle, -Vector3.forward);
         // A lerp factor of 20*deltaTime gives fast smoothing, and it snaps once deltaTime reaches
         // 0.05.
         m_Name.transform.rotation = Quaternion.Lerp(m_Name.transform.rotation, to, 20f * Time.deltaTime);

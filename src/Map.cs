@@ -68,7 +68,7 @@ public class Map : MonoBehaviour {
             obj.SetActive(true);
             return obj;
         }
-        obj = (GameObject)GameObject.Instantiate(prefab);
+        obj = GameObject.Instantiate(prefab);
         return obj;
     }
 

@@ -44,7 +44,7 @@ public class ObjectPool : MonoBehaviour
 
 		for( int i = 0; i < reallocationSize; i++ ) {
 		    //instantiate new prefab
-			GameObject _object = GameObject.Instantiate( m_prefab ) as GameObject;
+			GameObject _object = GameObject.Instantiate( m_prefab );
 			// false keeps the prefab's local transform under the pool.
 			_object.transform.SetParent( transform, false );
             _object.SetActive(false);
