@@ -171,7 +171,6 @@ public class GroundMesh : MonoBehaviour
         msh.RecalculateBounds();
 
         mesh.mesh = msh;
-        ver = new Vector2[vertices2D.Length];
         ver = vertices2D;
         // The collider outline uses the same points as the mesh.
         mesh_PolygonCollider2D.points = vertices2D;

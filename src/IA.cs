@@ -109,9 +109,6 @@ public class IA : MonoBehaviour {
         //万一突然雷达和寻路都没了，先清除列表
         _waypoints.Clear();
 
-        //根据区域随机
-        List<Vector2> zonePoints = _zone.GetVertexToList(_zone.mesh_Vertices);
-
         //区域内的直接返回大小（形成区域缓存）
         Vector2 zone_pos = ChooseRandomZoneDest();
 

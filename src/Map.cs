@@ -181,7 +181,7 @@ public class Map : MonoBehaviour {
             name = "Guest_5656";
         }
         //生成区域
-        Players tracker = CreateTracker(_playPrefabs, new Vector3(born.x, born.y, -0.4f), name, false, 1);
+        CreateTracker(_playPrefabs, new Vector3(born.x, born.y, -0.4f), name, false, 1);
     }
 
     //生成电脑玩家，节点纠正为-0.4
@@ -324,7 +324,6 @@ public class Map : MonoBehaviour {
         }
 
 
-        int tempID = Main.ins.m_Map._IDCounter;
         Vector3 spawnPos = new Vector3(pos.x, pos.y, -0.4f);
         if (isIA)
         {
@@ -358,15 +357,14 @@ public class Map : MonoBehaviour {
         if (playerOrigin != null && Vector2.Distance(playerOrigin.transform.position, pos) <= 2)
         {
             //当point距离玩家比较近的时候
-            var zero = Vector2.zero;
             //如果在圆内部返回zero 否则返回对应
-            return zero;
+            return Vector2.zero;
         }
         // Any bot or trail collider within 2 units rejects the spot.
         Collider2D[] cols = Physics2D.OverlapCircleAll(pos, 2, 11);
         for (int i = 0; i < cols.Length; i++)
         {
-            if (cols[i].tag == "computer" || cols[i].tag == "TrailCollider" || cols[i].tag == "computer")
+            if (cols[i].tag == "computer" || cols[i].tag == "TrailCollider")
             {
                 return Vector2.zero;
             }

@@ -1450,8 +1450,6 @@ public class MeshZone : MonoBehaviour
 
             if (finalKeepZoneShort.Count <= 0) { return 1; }
 
-            List<Vector2> _concurrentZone = new List<Vector2>();
-            _concurrentZone = finalKeepZoneShort;
             TriangulatorOLD _newTritrianlator = new TriangulatorOLD(vertices2DShort);
             int[] indeces = _newTritrianlator.Triangulate();
 
@@ -1469,8 +1467,6 @@ public class MeshZone : MonoBehaviour
             indexZone = 2;
 
             if (finalKeepZoneLong.Count <= 0) { return 2; }
-            List<Vector2> _concurrentZone = new List<Vector2>();
-            _concurrentZone = finalKeepZoneLong;
             TriangulatorOLD tr = new TriangulatorOLD(vertices2DLong);
             int[] indices = tr.Triangulate();
 
@@ -1516,7 +1512,6 @@ public class MeshZone : MonoBehaviour
         center = _posSum / concurrentZone.Count;
 
 
-        Bounds msh_bounds = mesh_MeshFilter.mesh.bounds;
         mesh_MeshFilter.mesh.RecalculateNormals();
         mesh_MeshFilter.mesh.RecalculateBounds();
         mesh_MeshFilter.mesh.RecalculateTangents();
@@ -1534,8 +1529,7 @@ public class MeshZone : MonoBehaviour
     /// </summary>
     public void GenerateCutZoneMesh(Vector2[] vertices)
     {
-        var v1 = new Vector2[0];
-        GenerateZoneMeshCut(vertices, v1);
+        GenerateZoneMeshCut(vertices, new Vector2[0]);
     }
     #region Generate
 

@@ -3,8 +3,7 @@ using UnityEngine;
 public static class PlayData {
     public static float GetBestScore() {
         // PlayerPrefs returns 0 when no best score was saved.
-        float score = PlayerPrefs.GetFloat("_BEST_SCORE");
-        return score;
+        return PlayerPrefs.GetFloat("_BEST_SCORE");
     }
     public static void TransBestScore(float score) {
         float oldscore = GetBestScore();
@@ -15,8 +14,7 @@ public static class PlayData {
     }
 
     public static string GetPlayerName() {
-        string name = PlayerPrefs.GetString("_PLAYER_NAME");
-        return name;
+        return PlayerPrefs.GetString("_PLAYER_NAME");
     }
 
     public static void TransPlayerName(string name) {
@@ -28,8 +26,7 @@ public static class PlayData {
 
     public static int GetPlayerSkin() {
         // Returns skin 0 when nothing was stored.
-        int skin = PlayerPrefs.GetInt("_PLAYER_SKIN");
-        return skin;
+        return PlayerPrefs.GetInt("_PLAYER_SKIN");
     }
 
     public static void TransPlayerSkin(int skin) {

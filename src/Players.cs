@@ -440,8 +440,6 @@ public class Players : MonoBehaviour
             }
 
             zoneList[i].CutZone(Zone1, cuttingList);
-
-            Players players = ZoneManager.Instance.GetPlayerByID(zoneList[i].own_Id);
         }
 
         // The encompass check only runs when the new cutting mode is off.
@@ -623,9 +621,7 @@ public class Players : MonoBehaviour
     {
         // Subtracting forward times -0.5 moves the point +0.5 along z before it is converted.
         world -= Vector3.forward * (-0.50f);
-        Vector3 result = transform.parent.transform.InverseTransformPoint(world);
-
-        return result;
+        return transform.parent.InverseTransformPoint(world);
     }
 
     private List<Vector2> GetVector2Arr(List<Vector3> vector3s)
@@ -751,7 +747,7 @@ public class Players : MonoBehaviour
         for (int i = hitIndex; i < trailColliders.Count; i++)
         {
             trailColliders[i].SetActive(false);
-            newRemoveList.Add(trailColliders[i]); ;
+            newRemoveList.Add(trailColliders[i]);
         }
         foreach (var appover in newRemoveList)
         {
@@ -809,38 +805,36 @@ public class Players : MonoBehaviour
     {
         // Makes a separate snapshot of the zone mesh for the game-over screen, since the live zone
         // may be destroyed.
-        GameObject go = new GameObject("Zone " + player_Id + " Copy");
-        var son1 = go;
-        son1.AddComponent<EndGameZone>();
-        son1.AddComponent<MeshFilter>();
-        son1.AddComponent<MeshRenderer>();
+        GameObject zoneCopy = new GameObject("Zone " + player_Id + " Copy");
+        zoneCopy.AddComponent<EndGameZone>();
+        zoneCopy.AddComponent<MeshFilter>();
+        zoneCopy.AddComponent<MeshRenderer>();
 
-        son1.GetComponent<MeshFilter>().mesh = Zone1.GetComponent<MeshFilter>().mesh;
-        son1.GetComponent<MeshRenderer>().material = Zone1.GetComponent<MeshRenderer>().material;
-        son1.GetComponent<MeshRenderer>().shadowCastingMode = UnityEngine.Rendering.ShadowCastingMode.Off;
+        zoneCopy.GetComponent<MeshFilter>().mesh = Zone1.GetComponent<MeshFilter>().mesh;
+        zoneCopy.GetComponent<MeshRenderer>().material = Zone1.GetComponent<MeshRenderer>().material;
+        zoneCopy.GetComponent<MeshRenderer>().shadowCastingMode = UnityEngine.Rendering.ShadowCastingMode.Off;
 
 
-        GameObject go2 = new GameObject("Zone " + player_Id + " Shadow Copy");
-        var son2 = go2;
-        son2.AddComponent<MeshFilter>();
-        son2.AddComponent<MeshRenderer>();
+        GameObject shadowCopy = new GameObject("Zone " + player_Id + " Shadow Copy");
+        shadowCopy.AddComponent<MeshFilter>();
+        shadowCopy.AddComponent<MeshRenderer>();
 
-        son2.GetComponent<MeshFilter>().mesh = Zone1.GetComponent<MeshFilter>().mesh;
-        son2.GetComponent<MeshRenderer>().material = Zone1.ShadowMesh.GetComponent<MeshRenderer>().material;
-        son2.transform.SetParent(son1.transform);
+        shadowCopy.GetComponent<MeshFilter>().mesh = Zone1.GetComponent<MeshFilter>().mesh;
+        shadowCopy.GetComponent<MeshRenderer>().material = Zone1.ShadowMesh.GetComponent<MeshRenderer>().material;
+        shadowCopy.transform.SetParent(zoneCopy.transform);
         // The shadow copy sits 1 unit behind the top mesh on z.
-        son2.transform.localPosition = new Vector3(0, 0, 1);
-        son1.GetComponent<EndGameZone>().ShadowMesh = son2.GetComponent<MeshFilter>();
-        son1.GetComponent<EndGameZone>().Color = Zone1.Color;
-        son1.GetComponent<EndGameZone>().ShadowColor = Zone1.ShadowColor;
-        go.GetComponent<MeshRenderer>().shadowCastingMode = UnityEngine.Rendering.ShadowCastingMode.Off;
+        shadowCopy.transform.localPosition = new Vector3(0, 0, 1);
+        zoneCopy.GetComponent<EndGameZone>().ShadowMesh = shadowCopy.GetComponent<MeshFilter>();
+        zoneCopy.GetComponent<EndGameZone>().Color = Zone1.Color;
+        zoneCopy.GetComponent<EndGameZone>().ShadowColor = Zone1.ShadowColor;
+        zoneCopy.GetComponent<MeshRenderer>().shadowCastingMode = UnityEngine.Rendering.ShadowCastingMode.Off;
 
-        son1.AddComponent<BoxCollider>();
+        zoneCopy.AddComponent<BoxCollider>();
 
         var endZone = UIManger.instance.EndZone;
         // The new copy is assigned before the old one is destroyed, so EndZone never points at a
         // destroyed object.
-        UIManger.instance.EndZone = son1;
+        UIManger.instance.EndZone = zoneCopy;
 
         if (endZone != null)
         {

@@ -30,8 +30,7 @@ public class PoolManger : MonoBehaviour
     /// </summary>
     public ParticleSystem GetDestroyFX()
     {
-        GameObject go = DestroyFXPool.GetNext();
-        return go.GetComponent<ParticleSystem>();
+        return DestroyFXPool.GetNext().GetComponent<ParticleSystem>();
     }
     #endregion
 
@@ -39,8 +38,7 @@ public class PoolManger : MonoBehaviour
 
     public GameObject GetTrail()
     {
-        GameObject go = TrailPool.GetNext();
-        return go;
+        return TrailPool.GetNext();
     }
     #endregion
 
@@ -48,8 +46,7 @@ public class PoolManger : MonoBehaviour
 
     public GameObject GetTrailMask()
     {
-        GameObject go = TrailMaskPool.GetNext();
-        return go;
+        return TrailMaskPool.GetNext();
     }
     #endregion
 }
