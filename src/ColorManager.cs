@@ -115,7 +115,7 @@ public class ColorManager : MonoBehaviour
             List<Players> listOfPlayersToKill = new List<Players>();
             foreach (Players player in ZoneManager.Instance.Players)
             {
-                if (player.Zone1.IndexColor == _playerColorIndex)
+                if (player.Zone.IndexColor == _playerColorIndex)
                 {
                     listOfPlayersToKill.Add(player);
                 }
@@ -150,7 +150,7 @@ public class ColorManager : MonoBehaviour
             List<Players> listOfPlayersToKill = new List<Players>();
             foreach (Players player in ZoneManager.Instance.Players)
             {
-                if (player.Zone1.IndexColor == _playerColorIndex)
+                if (player.Zone.IndexColor == _playerColorIndex)
                 {
                     listOfPlayersToKill.Add(player);
                 }

@@ -231,7 +231,7 @@ public class IA : MonoBehaviour {
         _player = GetComponent<Players>();
 
         //获取Zone
-        _zone = _player.Zone1.GetComponent<MeshZone>();
+        _zone = _player.Zone.GetComponent<MeshZone>();
 
         //获取完成条件
         Seeker = GetComponent<Seeker>();

@@ -538,14 +538,14 @@ public class MeshZone : MonoBehaviour
     {
         if (p != null)
         {
-            if (p.Zone1 != null)
+            if (p.Zone != null)
             {
                 // When the other player has a recorded exit vertex, that point, moved to world
                 // space, is tested instead of the player's current position. Vector2.zero stands
                 // for "no exit".
-                if (p.Zone1.GetExitPosition() != Vector2.zero)
+                if (p.Zone.GetExitPosition() != Vector2.zero)
                 {
-                    return MeshUtils.IsPointInside(p.Zone1.GetExitPosition() + (Vector2)p.Zone1.transform.position, concurrentZone);
+                    return MeshUtils.IsPointInside(p.Zone.GetExitPosition() + (Vector2)p.Zone.transform.position, concurrentZone);
                 }
                 else
                 {

@@ -5,8 +5,8 @@ public class PlayerCollider : MonoBehaviour {
 
     void Start ()
     {
-        // This needs Players on the direct parent, since Zone1's color tints the mesh.
-        GetComponent<MeshRenderer>().material.color = transform.parent.GetComponent<Players>().Zone1.Color;
+        // This needs Players on the direct parent, since Zone's color tints the mesh.
+        GetComponent<MeshRenderer>().material.color = transform.parent.GetComponent<Players>().Zone.Color;
     }
 
     private void OnTriggerEnter (Collider other)

@@ -10,9 +10,9 @@ using Pathfinding;
 public class Players : MonoBehaviour
 {
 
-    private MeshZone Zone;
+    private MeshZone _zone;
 
-    public MeshZone Zone1 { get => Zone; set => Zone = value; }
+    public MeshZone Zone { get => _zone; set => _zone = value; }
 
     /// <summary>
     /// 线框列表
@@ -159,11 +159,11 @@ public class Players : MonoBehaviour
 
         // The owned zone is the parent's MeshZone, so each player sits as a child of its zone
         // object.
-        Zone1 = transform.parent.GetComponent<MeshZone>();
+        Zone = transform.parent.GetComponent<MeshZone>();
 
         ZoneManager.Instance.RegisterPlayer(this);
 
-        ZoneManager.Instance.RegisterZone(Zone1, !isIA);
+        ZoneManager.Instance.RegisterZone(Zone, !isIA);
 
         Zone.SetMaterial();
         SetlineRenderer();
@@ -402,7 +402,7 @@ public class Players : MonoBehaviour
                 DrawShape();
             }
 
-            Zone1.ReinitPlayerExitPosition();
+            Zone.ReinitPlayerExitPosition();
 
             onZone = true;
             if (isIA)
@@ -421,7 +421,7 @@ public class Players : MonoBehaviour
     /// </summary>
     private void DrawShape()
     {
-        Zone1.BornMeshVertexPoint(trials);
+        Zone.BornMeshVertexPoint(trials);
         draw = false;
         SetPercent();
 
@@ -439,14 +439,14 @@ public class Players : MonoBehaviour
                 continue;
             }
 
-            zoneList[i].CutZone(Zone1, cuttingList);
+            zoneList[i].CutZone(Zone, cuttingList);
         }
 
         // The encompass check only runs when the new cutting mode is off.
         if (!Main.ins.m_Map.StartCutNew)
         {
             //判断是否被 覆盖的区域
-            ZoneManager.Instance.CheckEncompass(Zone1);
+            ZoneManager.Instance.CheckEncompass(Zone);
         }
 
         // New instances are made, not cleared, so earlier references to the old lists stay
@@ -494,7 +494,7 @@ public class Players : MonoBehaviour
             _lastTrailPos = last_Position;
             trials.Add(last_Position);
 
-            Zone1.SetPlayerExitPosition(last_Position);
+            Zone.SetPlayerExitPosition(last_Position);
             _isBurning = false;
         }
     }
@@ -534,7 +534,7 @@ public class Players : MonoBehaviour
         lineRenderer.positionCount = 0;
         var material = Resources.Load<Material>("line");
         lineRenderer.material = material;
-        lineRenderer.material.color = Zone1.Color;
+        lineRenderer.material.color = Zone.Color;
         lineRenderer.sortingOrder = 10;
         lineRenderer.shadowCastingMode = UnityEngine.Rendering.ShadowCastingMode.Off;
         lineRenderer.material.renderQueue = 4000;
@@ -564,7 +564,7 @@ public class Players : MonoBehaviour
             }
             int index = GetNearestIndex(vector2List, _lastTrailPos);
             // Lifted by 0.20 on z so the line draws apart from the zone surface.
-            arr[arr.Length - 1] = new Vector3(Zone.mesh_Vertices[index].x + Zone1.transform.position.x, Zone.mesh_Vertices[index].y + Zone1.transform.position.y, transform.position.z + 0.20f);
+            arr[arr.Length - 1] = new Vector3(Zone.mesh_Vertices[index].x + Zone.transform.position.x, Zone.mesh_Vertices[index].y + Zone.transform.position.y, transform.position.z + 0.20f);
             lineRenderer.positionCount = arr.Length;
             lineRenderer.SetPositions(arr);
         }
@@ -718,7 +718,7 @@ public class Players : MonoBehaviour
                 {
 
                     killer._killNum += 1;
-                    EventCenter.Broadcast(MyEventType.UIGameShowKill, "Kill", players.Zone1.Color);
+                    EventCenter.Broadcast(MyEventType.UIGameShowKill, "Kill", players.Zone.Color);
                     EventCenter.Broadcast(MyEventType.UIGameUpdateScore, killer._zonePercent, killer._killNum);
                 }
 
@@ -782,7 +782,7 @@ public class Players : MonoBehaviour
         float cPercent = _zonePercent;
         // The delta from the old percent is shown as gained area; for example, going from 10 to
         // 12.5 shows "2.50%".
-        _zonePercent = GroundMesh.ins.GetPercent(Zone1.GetMeshArea());
+        _zonePercent = GroundMesh.ins.GetPercent(Zone.GetMeshArea());
         float temp = _zonePercent - cPercent;
         if (_firstPercent)
         {
@@ -796,7 +796,7 @@ public class Players : MonoBehaviour
                 //发送通知
                 EventCenter.Broadcast(MyEventType.UIGameUpdateScore, _zonePercent, _killNum);
 
-                EventCenter.Broadcast(MyEventType.UIGameShowText, temp.ToString("F2") + "%", Zone1.ScoreColor);
+                EventCenter.Broadcast(MyEventType.UIGameShowText, temp.ToString("F2") + "%", Zone.ScoreColor);
             }
             EventCenter.Broadcast(MyEventType.UIGameUpdateListScore);
         }
@@ -810,8 +810,8 @@ public class Players : MonoBehaviour
         zoneCopy.AddComponent<MeshFilter>();
         zoneCopy.AddComponent<MeshRenderer>();
 
-        zoneCopy.GetComponent<MeshFilter>().mesh = Zone1.GetComponent<MeshFilter>().mesh;
-        zoneCopy.GetComponent<MeshRenderer>().material = Zone1.GetComponent<MeshRenderer>().material;
+        zoneCopy.GetComponent<MeshFilter>().mesh = Zone.GetComponent<MeshFilter>().mesh;
+        zoneCopy.GetComponent<MeshRenderer>().material = Zone.GetComponent<MeshRenderer>().material;
         zoneCopy.GetComponent<MeshRenderer>().shadowCastingMode = UnityEngine.Rendering.ShadowCastingMode.Off;
 
 
@@ -819,14 +819,14 @@ public class Players : MonoBehaviour
         shadowCopy.AddComponent<MeshFilter>();
         shadowCopy.AddComponent<MeshRenderer>();
 
-        shadowCopy.GetComponent<MeshFilter>().mesh = Zone1.GetComponent<MeshFilter>().mesh;
-        shadowCopy.GetComponent<MeshRenderer>().material = Zone1.ShadowMesh.GetComponent<MeshRenderer>().material;
+        shadowCopy.GetComponent<MeshFilter>().mesh = Zone.GetComponent<MeshFilter>().mesh;
+        shadowCopy.GetComponent<MeshRenderer>().material = Zone.ShadowMesh.GetComponent<MeshRenderer>().material;
         shadowCopy.transform.SetParent(zoneCopy.transform);
         // The shadow copy sits 1 unit behind the top mesh on z.
         shadowCopy.transform.localPosition = new Vector3(0, 0, 1);
         zoneCopy.GetComponent<EndGameZone>().ShadowMesh = shadowCopy.GetComponent<MeshFilter>();
-        zoneCopy.GetComponent<EndGameZone>().Color = Zone1.Color;
-        zoneCopy.GetComponent<EndGameZone>().ShadowColor = Zone1.ShadowColor;
+        zoneCopy.GetComponent<EndGameZone>().Color = Zone.Color;
+        zoneCopy.GetComponent<EndGameZone>().ShadowColor = Zone.ShadowColor;
         zoneCopy.GetComponent<MeshRenderer>().shadowCastingMode = UnityEngine.Rendering.ShadowCastingMode.Off;
 
         zoneCopy.AddComponent<BoxCollider>();
@@ -898,7 +898,7 @@ public class Players : MonoBehaviour
         _isDead = false;
         onZone = true;
         _killed = false;
-        List<Vector2> vector2PointList = Zone1.GetVertexToList(Zone1.mesh_Vertices);
+        List<Vector2> vector2PointList = Zone.GetVertexToList(Zone.mesh_Vertices);
 
         bool isFound = false;
         if (vector2PointList.Count > 0)
@@ -928,7 +928,7 @@ public class Players : MonoBehaviour
 
 
 
-            transform.position = new Vector3(center.x, center.y, 0) + Zone1.transform.position;
+            transform.position = new Vector3(center.x, center.y, 0) + Zone.transform.position;
 
         }
 

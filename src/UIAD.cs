@@ -9,21 +9,21 @@ public class UIAD : UIBase
     private Image hp;
     private int a = 5;
     private Text text;
-    private Players Players;
+    private Players _player;
     private float num;
     public Button Continue;
     public bool isReady;
 
-    public Players Players1
+    public Players Player
     {
         get
         {
-            return Players;
+            return _player;
         }
 
         set
         {
-            Players = value;
+            _player = value;
         }
     }
     // Start is called before the first frame update
@@ -60,9 +60,9 @@ public class UIAD : UIBase
     /// </summary>
     void ContinueGame( )
     {
-        EventCenter.Broadcast(MyEventType.UIGameOver, Players._zonePercent, Players._killNum, "s", Players.Zone1.ScoreColor);
-        Players.Zone1.Die();
-        Destroy(Players.transform.parent.gameObject);
+        EventCenter.Broadcast(MyEventType.UIGameOver, _player._zonePercent, _player._killNum, "s", _player.Zone.ScoreColor);
+        _player.Zone.Die();
+        Destroy(_player.transform.parent.gameObject);
         UIBase ad = UIManger.instance.dicUI["UIEnd"].GetComponent<UIBase>();
         Show(ad);
         isReady = false;
@@ -114,9 +114,9 @@ public class UIAD : UIBase
             else
             {
                 // Game-over data: zone percent, kills, a string and the score colour.
-                EventCenter.Broadcast(MyEventType.UIGameOver, Players._zonePercent, Players._killNum, "s", Players.Zone1.ScoreColor);
-                Players.Zone1.Die();
-                Destroy(Players.transform.parent.gameObject);
+                EventCenter.Broadcast(MyEventType.UIGameOver, _player._zonePercent, _player._killNum, "s", _player.Zone.ScoreColor);
+                _player.Zone.Die();
+                Destroy(_player.transform.parent.gameObject);
                 UIBase ad = UIManger.instance.dicUI["UIEnd"].GetComponent<UIBase>();
                 Show(ad);
                 isReady = false;
@@ -135,7 +135,7 @@ public class UIAD : UIBase
     /// </summary>
     void CloseVideoEvent(string o)
     {
-        Players1.Respawn();
+        Player.Respawn();
         a = 5;
         isReady = false;
         hp.fillAmount = 1;
@@ -151,8 +151,8 @@ public class UIAD : UIBase
    void FalsedTheVideo(string o,string  z)
     {
 
-        Players.Zone1.Die();
-        Destroy(Players.transform.parent.gameObject);
+        _player.Zone.Die();
+        Destroy(_player.transform.parent.gameObject);
         a = 5;
         Main.ins.m_Map.SpawnPlayer(false);
         UIBase gamess = UIManger.instance.dicUI["UIGame"].GetComponent<UIBase>();
@@ -166,7 +166,7 @@ public class UIAD : UIBase
     }
     void FalsedVideoEvent()
     {
-        Players1.Respawn();
+        Player.Respawn();
         a = 5;
         isReady = false;
         hp.fillAmount = 1;

@@ -178,11 +178,11 @@ public class UIGame : UIBase
 
 
 			_t.text = i + 1 + "_" + s + "%" + _players[i].name + "  ";
-			_t.color = _players[i].Zone1.ShadowColor;
+			_t.color = _players[i].Zone.ShadowColor;
 
 			var colors = sortSlider[i].colors;
 
-			colors.normalColor = _players[i].Zone1.Color;
+			colors.normalColor = _players[i].Zone.Color;
 
 			sortSlider[i].colors = colors;
 

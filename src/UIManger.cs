@@ -37,7 +37,7 @@ public class UIManger : MonoBehaviour
         {
 
             UIAD.gameObject.SetActive(true);
-            UIAD.GetComponent<UIAD>().Players1 = player;
+            UIAD.GetComponent<UIAD>().Player = player;
             UIAD.GetComponent<UIAD>().isReady = true;
         }
         else
@@ -50,10 +50,10 @@ public class UIManger : MonoBehaviour
                 (
                 MyEventType.UIGameOver,
                  player._zonePercent,
-                player._killNum, "s",player.Zone1.ScoreColor
+                player._killNum, "s",player.Zone.ScoreColor
                 );
 
-            player.Zone1.Die();
+            player.Zone.Die();
             GameObject.Destroy(player.transform.parent.gameObject);
         }
 

@@ -12,13 +12,13 @@ public class ClaimTests : GameTest
     public void WalkingOutAndBackInClaimsTheLoop()
     {
         Players human = StartAlone();
-        float area = human.Zone1.GetMeshArea();
+        float area = human.Zone.GetMeshArea();
 
         WalkLoop();
 
         Assert.False(human._isDead);
-        Assert.True(human.Zone1.GetMeshArea() > area + 0.5f);
-        Assert.Equal(GroundMesh.ins.GetPercent(human.Zone1.GetMeshArea()), human._zonePercent);
+        Assert.True(human.Zone.GetMeshArea() > area + 0.5f);
+        Assert.Equal(GroundMesh.ins.GetPercent(human.Zone.GetMeshArea()), human._zonePercent);
         Assert.Equal(human._zonePercent.ToString("F2") + "%", HudText("Text").text);
         Assert.Equal(human._zonePercent.ToString("F2") + "%", HudText("UpdateProgress/Text").text);
         Assert.Equal(0, human.lineRenderer.positionCount);
@@ -34,7 +34,7 @@ public class ClaimTests : GameTest
     public void ALoopRoundTheZoneClaimsAllItEncloses(float down, float left, float up, float right)
     {
         Players human = StartAlone();
-        Vector3 centre = human.Zone1.transform.position;
+        Vector3 centre = human.Zone.transform.position;
         Steer(0, 1, 0.8f);
         Steer(1, 0, 1f);
         Steer(0, -1, down);
@@ -43,7 +43,7 @@ public class ClaimTests : GameTest
         Steer(1, 0, right);
         Play("release");
 
-        MeshZone zone = human.Zone1;
+        MeshZone zone = human.Zone;
         Assert.False(human._isDead);
         Assert.True(zone.GetMeshArea() > 10);
         Assert.True(zone.IsPointInside(centre));
@@ -57,14 +57,14 @@ public class ClaimTests : GameTest
         // A rival that stands still, its zone lying across the top of the human's loop.
         Players rival = StillBot(human.transform.position + new Vector3(0.55f, 2.9f, 0), 9);
         Play("wait 0.1");
-        float rivalArea = rival.Zone1.GetMeshArea();
+        float rivalArea = rival.Zone.GetMeshArea();
 
         WalkLoop();
 
         Assert.True(human._zonePercent > 1);
         Assert.False(rival._isDead);
-        Assert.True(rival.Zone1.GetMeshArea() < rivalArea - 0.1f);
-        Assert.Equal(GroundMesh.ins.GetPercent(rival.Zone1.GetMeshArea()), rival._zonePercent);
+        Assert.True(rival.Zone.GetMeshArea() < rivalArea - 0.1f);
+        Assert.Equal(GroundMesh.ins.GetPercent(rival.Zone.GetMeshArea()), rival._zonePercent);
     }
 
     [Fact]
@@ -89,12 +89,12 @@ public class ClaimTests : GameTest
         Players other = StillBot(h + new Vector3(-2, 1.2f, 0), 10);
         Play("wait 0.1");
         // The other bot left its zone at the top, as Players records it.
-        other.Zone1.SetPlayerExitPosition(other.transform.position + new Vector3(0, 0.9f, 0));
+        other.Zone.SetPlayerExitPosition(other.transform.position + new Vector3(0, 0.9f, 0));
 
         // The cutter's trail, as Players hands it over on coming back in: out of its zone on the
         // right and round the other bot.
         var trail = new[] { new Vector3(-3.1f, 0.4f), new Vector3(-2.9f, 2.8f), new Vector3(-1.2f, 2.8f), new Vector3(-1.2f, -2.8f), new Vector3(-2.9f, -2.8f), new Vector3(-3.1f, -0.4f) };
-        cutter.Zone1.BornMeshVertexPoint(trail.Select(p => p + h).ToList());
+        cutter.Zone.BornMeshVertexPoint(trail.Select(p => p + h).ToList());
         Play("wait 0.1");
 
         Assert.True(other == null);
@@ -107,11 +107,11 @@ public class ClaimTests : GameTest
         Vector3 h = human.transform.position;
         Players cutter = StillBot(h + new Vector3(-4, 0, 0), 9);
         Steer(0, 1, 0.8f);
-        MeshZone zone = human.Zone1;
+        MeshZone zone = human.Zone;
         Assert.True(Vector2.Distance(zone.playerExitPosition + zone.transform.position, h + Vector3.up) < 0.2f);
 
         // The cutter's trail across the human's zone, as Players hands it to the zones it crossed.
-        zone.CutZone(cutter.Zone1, Enumerable.Range(0, 17).Select(i => (Vector2)(h + new Vector3(i * 0.25f - 2, -0.2f, 0))).ToList());
+        zone.CutZone(cutter.Zone, Enumerable.Range(0, 17).Select(i => (Vector2)(h + new Vector3(i * 0.25f - 2, -0.2f, 0))).ToList());
 
         Assert.True(zone.IsPointInside(h + new Vector3(0, 0.6f, 0)));
         Assert.False(zone.IsPointInside(h + new Vector3(0, -0.7f, 0)));
@@ -143,7 +143,7 @@ public class ClaimTests : GameTest
     {
         Players human = StartAlone();
         WalkLoop();
-        Transform zone = human.Zone1.transform;
+        Transform zone = human.Zone.transform;
         TrailCollider[] first = Pieces(zone);
         Assert.NotEmpty(first);
         Assert.All(first, t => Assert.False(t.gameObject.activeSelf));

@@ -31,7 +31,7 @@ public class LifeTests : GameTest
         Assert.False(Open("UIAD"));
         Assert.True(Open("UIGame"));
         Assert.False(human._isDead);
-        Assert.True(human.Zone1.IsPointInside(human.transform.position));
+        Assert.True(human.Zone.IsPointInside(human.transform.position));
 
         // Out to the left and straight back into the trail.
         Steer(-1, 0, 1.5f);
@@ -47,7 +47,7 @@ public class LifeTests : GameTest
     {
         Players human = StartAlone();
         WalkLoop();
-        Bounds zone = human.Zone1.GetComponent<MeshFilter>().mesh.bounds;
+        Bounds zone = human.Zone.GetComponent<MeshFilter>().mesh.bounds;
 
         CrossOwnTrail();
 
@@ -85,7 +85,7 @@ public class LifeTests : GameTest
         Play("type ", "click StartBtn", "wait 0.1");
 
         Assert.Equal("Alice", Human.name);
-        Assert.Equal(ColorManager.Instance.PlayerColorIndex, Human.Zone1.IndexColor);
+        Assert.Equal(ColorManager.Instance.PlayerColorIndex, Human.Zone.IndexColor);
         Assert.Equal("0.66%", HudText("UpdateProgress/Text").text);
 
         CrossOwnTrail();

@@ -36,16 +36,16 @@ public class RuleTests : GameTest
         Play("wait 0.1");
         List<MeshZone> others = Enumerable.Range(0, 13).Select(i => NewZone()).ToList();
         others.ForEach(z => ZoneManager.Instance.RegisterZone(z, false));
-        var taken = others.Select(z => z.IndexColor).Append(bot.Zone1.IndexColor).Append(Human.Zone1.IndexColor);
+        var taken = others.Select(z => z.IndexColor).Append(bot.Zone.IndexColor).Append(Human.Zone.IndexColor);
         Assert.Equal(15, taken.Distinct().Count());
 
-        int botColour = bot.Zone1.IndexColor;
+        int botColour = bot.Zone.IndexColor;
         bot.Die(true);
         MeshZone next = NewZone();
         ZoneManager.Instance.RegisterZone(next, false);
         Assert.Equal(botColour, next.IndexColor);
 
-        ZoneManager.Instance.DeregisterZone(Human.Zone1);
+        ZoneManager.Instance.DeregisterZone(Human.Zone);
         MeshZone last = NewZone();
         ZoneManager.Instance.RegisterZone(last, false);
         Assert.NotEqual(ColorManager.Instance.PlayerColorIndex, last.IndexColor);
@@ -58,7 +58,7 @@ public class RuleTests : GameTest
         foreach (var (name, percent) in new[] { ("Three", 3f), ("Nine", 9f), ("One", 1f), ("Five", 5f) })
         {
             Players p = new GameObject(name).AddComponent<Players>();
-            p.Zone1 = NewZone();
+            p.Zone = NewZone();
             p._zonePercent = percent;
             ZoneManager.Instance.RegisterPlayer(p);
         }
@@ -79,14 +79,14 @@ public class RuleTests : GameTest
         Players across = StillBot(new Vector3(4.5f, 0, -0.4f), 5);
         Main.ins.m_Map.gameObject.SetActive(true);
         Play("wait 0.1");
-        big.Zone1.mesh_Vertices = new List<Vector3> { new Vector3(-4, 4), new Vector3(4, 4), new Vector3(4, -4), new Vector3(-4, -4) };
+        big.Zone.mesh_Vertices = new List<Vector3> { new Vector3(-4, 4), new Vector3(4, 4), new Vector3(4, -4), new Vector3(-4, -4) };
 
-        ZoneManager.Instance.CheckEncompass(big.Zone1);
+        ZoneManager.Instance.CheckEncompass(big.Zone);
         Play("wait 0.1");
 
         Assert.True(inside == null);
         Assert.False(big == null || across == null);
-        Assert.DoesNotContain(inside.Zone1, ZoneManager.Instance._zones);
+        Assert.DoesNotContain(inside.Zone, ZoneManager.Instance._zones);
     }
 
     [Fact]
