@@ -278,9 +278,9 @@ public class GroundMesh : MonoBehaviour
                 var x0 = (Radius + 0.5f) * Mathf.Cos(b);
                 var y0 = (Radius + 0.5f) * Mathf.Sin(b);
 
-                Vector2 newPoit = new Vector2(x0, y0);
-                g.transform.position = newPoit;
-                fwd = newPoit;
+                Vector2 newPoint = new Vector2(x0, y0);
+                g.transform.position = newPoint;
+                fwd = newPoint;
 
                 // Rotated 90° past its angle so each wall lies along the tangent.
                 g.transform.eulerAngles = new Vector3(0, 0, Mathf.Rad2Deg * b + 90);

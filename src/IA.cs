@@ -29,7 +29,7 @@ public class IA : MonoBehaviour {
     List<Vector3> ChooseAvoidingPath()
     {
         //需要转向的列表
-        List<Vector3> _avoitList = new List<Vector3>();
+        List<Vector3> _avoidList = new List<Vector3>();
         //重置，随机选择避开的方向
         Vector2 randomDir = Vector2.zero;
         //三个方向射线
@@ -88,17 +88,17 @@ public class IA : MonoBehaviour {
         randomDir += new Vector2(transform.position.x, transform.position.y);
 
         //将路转向赋予容器当中
-        _avoitList.Add(randomDir);
+        _avoidList.Add(randomDir);
 
         //直接跳转随机点
         Vector2 v = ChooseRandomZoneDest();
-        _avoitList.Add(v);
+        _avoidList.Add(v);
 
         //每次清理
         _waypointsPath.Clear();
         // This has cleared _waypointsPath. Update calls this method again only once
         // _stopDetectionUntil has passed, so the path is followed in between.
-        return _avoitList;
+        return _avoidList;
     }
 
 

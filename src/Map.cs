@@ -197,11 +197,11 @@ public class Map : MonoBehaviour {
     public void PlayerReborn(int id)
     {
         Vector2 availablePos = GetAvailablePosition();
-        Vector3 velocityPos = new Vector3(availablePos.x, availablePos.y, -0.4f);
+        Vector3 spawnPos = new Vector3(availablePos.x, availablePos.y, -0.4f);
         // Reuses the given id. (0, 0) marks a failed search, as in SpawnPlayer, so no bot is made.
         if (availablePos == Vector2.zero)
             return;
-        CreateComeputer(velocityPos, id);
+        CreateComeputer(spawnPos, id);
     }
 
     //创建地图区域

@@ -421,8 +421,8 @@ public class MeshZone : MonoBehaviour
         {
             if (i > 0)
             {
-                var dict = Vector2.Distance(firstZoneList[i - 1], firstZoneList[i]);
-                if (dict > 30 || dict < 0.1f)
+                var dist = Vector2.Distance(firstZoneList[i - 1], firstZoneList[i]);
+                if (dist > 30 || dist < 0.1f)
                 {
                     // 删除
                     firstZoneList.RemoveAt(i - 1);
@@ -433,8 +433,8 @@ public class MeshZone : MonoBehaviour
         {
             if (i > 0)
             {
-                var dict = Vector2.Distance(secondZoneList[i - 1], secondZoneList[i]);
-                if (dict > 30 || dict < 0.1f)
+                var dist = Vector2.Distance(secondZoneList[i - 1], secondZoneList[i]);
+                if (dist > 30 || dist < 0.1f)
                 {
                     // 删除
                     secondZoneList.RemoveAt(i - 1);
@@ -679,7 +679,7 @@ public class MeshZone : MonoBehaviour
                 }
                 List<List<Vector2>> concurrentZoneList = new List<List<Vector2>>();
 
-                List<Vector2> noncConcurrentroList = null;
+                List<Vector2> insideRun = null;
                 // Collects runs of the other zone's vertices that lie inside this zone's original
                 // outline. Each run bridges a gap left by the removed vertices.
                 for (int i = 0; i < concurrentZoneVertices.Count; i++)
@@ -688,25 +688,25 @@ public class MeshZone : MonoBehaviour
                     {
                         if (MeshUtils.IsPointInside(concurrentZoneVertices[i], newZoneF))
                         {
-                            if (noncConcurrentroList == null) { noncConcurrentroList = new List<Vector2>(); }
+                            if (insideRun == null) { insideRun = new List<Vector2>(); }
 
-                            noncConcurrentroList.Add(concurrentZoneVertices[i]);
+                            insideRun.Add(concurrentZoneVertices[i]);
                         }
                         else
                         {
-                            if (noncConcurrentroList != null)
+                            if (insideRun != null)
                             {
-                                concurrentZoneList.Add(noncConcurrentroList);
-                                noncConcurrentroList = null;
+                                concurrentZoneList.Add(insideRun);
+                                insideRun = null;
                             }
                         }
                     }
                 }
 
-                if (noncConcurrentroList != null)
+                if (insideRun != null)
                 {
-                    concurrentZoneList.Add(noncConcurrentroList);
-                    noncConcurrentroList = null;
+                    concurrentZoneList.Add(insideRun);
+                    insideRun = null;
                 }
 
                 if (newZonesList.Count > 1 && concurrentZoneList.Count > 1)
@@ -934,7 +934,7 @@ public class MeshZone : MonoBehaviour
         if (check)
         {
             float oldDis = 100000;
-            int neareIndex = -1;
+            int nearestIndex = -1;
             for (int i = 0; i < lists.Count; i++)
             {
                 for (int n = 0; n < lists[i].Count; n++)
@@ -942,18 +942,18 @@ public class MeshZone : MonoBehaviour
                     float dis = Vector2.Distance(lists[i][n], playerExitPoint);
                     if (dis < oldDis)
                     {
-                        neareIndex = i;
+                        nearestIndex = i;
                         oldDis = dis;
                     }
                 }
 
             }
 
-            if (neareIndex == -1)
+            if (nearestIndex == -1)
             {
                 return new List<Vector2>();
             }
-            return lists[neareIndex];
+            return lists[nearestIndex];
         }
         else
         {
@@ -987,15 +987,15 @@ public class MeshZone : MonoBehaviour
             }
             int count = -1;
 
-            foreach (List<Vector2> intersectionsSegement in intersections)
+            foreach (List<Vector2> intersectionSegment in intersections)
             {
                 count++;
-                if (intersectionsSegement.Count > 2)
+                if (intersectionSegment.Count > 2)
                 {
-                    var position = newZone[GetNearestIndex(newZone, intersectionsSegement[0])];
-                    var positionLast = newZone[GetNearestIndex(newZone, intersectionsSegement[intersectionsSegement.Count - 1])];
-                    var distance = Vector2.Distance(position, intersectionsSegement[0]);
-                    var distance2 = Vector2.Distance(positionLast, intersectionsSegement[intersectionsSegement.Count - 1]);
+                    var position = newZone[GetNearestIndex(newZone, intersectionSegment[0])];
+                    var positionLast = newZone[GetNearestIndex(newZone, intersectionSegment[intersectionSegment.Count - 1])];
+                    var distance = Vector2.Distance(position, intersectionSegment[0]);
+                    var distance2 = Vector2.Distance(positionLast, intersectionSegment[intersectionSegment.Count - 1]);
 
                     // A group is used only when both its ends lie within 5 units of an existing
                     // vertex, so that it actually crosses this outline.
@@ -1003,18 +1003,18 @@ public class MeshZone : MonoBehaviour
                     {
                         // The first group is always applied. Later ones must enter the outline
                         // without lying fully on it.
-                        if (count <= 0 || CuttingSegmentIsInCurrentZone(intersectionsSegement, newZone, concurrentZoneVertices))
+                        if (count <= 0 || CuttingSegmentIsInCurrentZone(intersectionSegment, newZone, concurrentZoneVertices))
                         {
-                            List<List<Vector2>> segments = GetSegmentCutted(newZone, intersectionsSegement[0], intersectionsSegement[intersectionsSegement.Count - 1]);
-                            List<Vector2> zoneToKeep = GetZoneToKeep(segments, intersectionsSegement);
+                            List<List<Vector2>> segments = GetSegmentCutted(newZone, intersectionSegment[0], intersectionSegment[intersectionSegment.Count - 1]);
+                            List<Vector2> zoneToKeep = GetZoneToKeep(segments, intersectionSegment);
                             // When a point is removed, i is not re-checked against the new next
                             // point. Point 0 is never checked because of the i > 0 test.
                             for (int i = 0; i < zoneToKeep.Count - 1; i++)
                             {
                                 if (i > 0)
                                 {
-                                    var dict = Vector2.Distance(zoneToKeep[i + 1], zoneToKeep[i]);
-                                    if (dict > 5 || dict < 0.05f)
+                                    var dist = Vector2.Distance(zoneToKeep[i + 1], zoneToKeep[i]);
+                                    if (dist > 5 || dist < 0.05f)
                                     {
                                         // 删除
                                         zoneToKeep.RemoveAt(i + 1);
@@ -1112,8 +1112,8 @@ public class MeshZone : MonoBehaviour
         gameObject.layer = 31;
         int mask = int.MinValue;
         List<List<Vector2>> groupIntersections = new List<List<Vector2>>();
-        List<Vector2> grouppe = new List<Vector2>();
-        List<Vector2> pointFroGrouppe = new List<Vector2>();
+        List<Vector2> group = new List<Vector2>();
+        List<Vector2> pointsForGroup = new List<Vector2>();
         List<Vector2> noCastPoints = new List<Vector2>();
         bool isFirst = true;
         for (int i = 1; i < cuttingPoints.Count; i++)
@@ -1136,32 +1136,32 @@ public class MeshZone : MonoBehaviour
                     point = cuttingPoints[i];
                 }
 
-                grouppe.Add(point);
-                pointFroGrouppe.Add(point);
+                group.Add(point);
+                pointsForGroup.Add(point);
             }
             else
             {
                 noCastPoints.Add(cuttingPoints[i]);
-                if (grouppe.Count > 0)
+                if (group.Count > 0)
                 {
                     // When a run of hits ends, the last point of the group is replaced by the
                     // exact hit point of the previous segment, so each group ends on the boundary
-                    // rather than on a trail point. Needs i >= 2; for i == 1 grouppe is still
+                    // rather than on a trail point. Needs i >= 2; for i == 1 group is still
                     // empty, so this line is not reached.
                     RaycastHit2D hit2 = Physics2D.Linecast(cuttingPoints[i - 2], cuttingPoints[i - 1], mask);
 
                     if (hit2.collider != null)
                     {
-                        grouppe[grouppe.Count - 1] = hit2.point;
+                        group[group.Count - 1] = hit2.point;
                     }
-                    groupIntersections.Add(grouppe.ToList());
-                    grouppe.Clear();
+                    groupIntersections.Add(group.ToList());
+                    group.Clear();
                 }
             }
         }
-        if (grouppe.Count > 0)
+        if (group.Count > 0)
         {
-            groupIntersections.Add(grouppe.ToList());
+            groupIntersections.Add(group.ToList());
         }
 
 
@@ -1243,10 +1243,10 @@ public class MeshZone : MonoBehaviour
     List<Vector2> GetZoneToKeep(List<List<Vector2>> segments, List<Vector2> cuttingPoints)
     {
 
-        Vector2 intersetionA = cuttingPoints[0];
+        Vector2 intersectionA = cuttingPoints[0];
 
-        List<Vector2> section_1 = MergeSegmentsForNewZone(cuttingPoints, segments[0], intersetionA);
-        List<Vector2> section_2 = MergeSegmentsForNewZone(cuttingPoints, segments[1], intersetionA);
+        List<Vector2> section_1 = MergeSegmentsForNewZone(cuttingPoints, segments[0], intersectionA);
+        List<Vector2> section_2 = MergeSegmentsForNewZone(cuttingPoints, segments[1], intersectionA);
         if (playerExitPosition == Vector3.zero)
         {
             Players player = ZoneManager.Instance.GetPlayerByID(own_Id);
@@ -1263,14 +1263,14 @@ public class MeshZone : MonoBehaviour
                     if (!MeshUtils.IsPointInsideSkipEdges(player.transform.position, section_2, false))
                     {
                         float oldDis = Mathf.Infinity;
-                        int neareIndex = 0;
+                        int nearestIndex = 0;
                         foreach (Vector2 v in section_1)
                         {
                             float dis = Vector2.Distance(player.transform.position, v);
                             if (dis < oldDis)
                             {
                                 oldDis = dis;
-                                neareIndex = 1;
+                                nearestIndex = 1;
                             }
                         }
                         foreach (Vector2 v in section_2)
@@ -1279,11 +1279,11 @@ public class MeshZone : MonoBehaviour
                             if (dis < oldDis)
                             {
                                 oldDis = dis;
-                                neareIndex = 2;
+                                nearestIndex = 2;
                             }
                         }
 
-                        if (neareIndex == 1)
+                        if (nearestIndex == 1)
                         {
                             return section_1;
                         }
@@ -1357,10 +1357,10 @@ public class MeshZone : MonoBehaviour
             previousIndex = segmentToKeep.Count - 1;
         }
         int direction = 1;
-        float distanceFordward = Vector2.Distance(segmentToKeep[index], segmentToKeep[nextIndex]);
+        float distanceForward = Vector2.Distance(segmentToKeep[index], segmentToKeep[nextIndex]);
         float distanceBackward = Vector2.Distance(segmentToKeep[index], segmentToKeep[previousIndex]);
 
-        if (distanceFordward > distanceBackward)
+        if (distanceForward > distanceBackward)
         {
             direction = -1;
         }
@@ -1450,8 +1450,8 @@ public class MeshZone : MonoBehaviour
 
             if (finalKeepZoneShort.Count <= 0) { return 1; }
 
-            TriangulatorOLD _newTritrianlator = new TriangulatorOLD(vertices2DShort);
-            int[] indeces = _newTritrianlator.Triangulate();
+            TriangulatorOLD _newTriangulator = new TriangulatorOLD(vertices2DShort);
+            int[] indeces = _newTriangulator.Triangulate();
 
             msh.vertices = verticesShort;
             msh.triangles = indeces;

@@ -749,9 +749,9 @@ public class Players : MonoBehaviour
             trailColliders[i].SetActive(false);
             newRemoveList.Add(trailColliders[i]);
         }
-        foreach (var appover in newRemoveList)
+        foreach (var removed in newRemoveList)
         {
-            trailColliders.Remove(appover);
+            trailColliders.Remove(removed);
         }
 
         trials.Clear();

@@ -63,8 +63,8 @@ public class UIAD : UIBase
         EventCenter.Broadcast(MyEventType.UIGameOver, _player._zonePercent, _player._killNum, "s", _player.Zone.ScoreColor);
         _player.Zone.Die();
         Destroy(_player.transform.parent.gameObject);
-        UIBase ad = UIManger.instance.dicUI["UIEnd"].GetComponent<UIBase>();
-        Show(ad);
+        UIBase uiEnd = UIManger.instance.dicUI["UIEnd"].GetComponent<UIBase>();
+        Show(uiEnd);
         isReady = false;
 
         a = 5;
@@ -117,8 +117,8 @@ public class UIAD : UIBase
                 EventCenter.Broadcast(MyEventType.UIGameOver, _player._zonePercent, _player._killNum, "s", _player.Zone.ScoreColor);
                 _player.Zone.Die();
                 Destroy(_player.transform.parent.gameObject);
-                UIBase ad = UIManger.instance.dicUI["UIEnd"].GetComponent<UIBase>();
-                Show(ad);
+                UIBase uiEnd = UIManger.instance.dicUI["UIEnd"].GetComponent<UIBase>();
+                Show(uiEnd);
                 isReady = false;
                 
                 // Reset the count and the bar so the next showing starts full.
@@ -141,8 +141,8 @@ public class UIAD : UIBase
         hp.fillAmount = 1;
         num = 0;
         text.text = a.ToString();
-        UIBase gamess = UIManger.instance.dicUI["UIGame"].GetComponent<UIBase>();
-        Show(gamess);
+        UIBase uiGame = UIManger.instance.dicUI["UIGame"].GetComponent<UIBase>();
+        Show(uiGame);
         Hide(this);
     }
    /// <summary>
@@ -155,8 +155,8 @@ public class UIAD : UIBase
         Destroy(_player.transform.parent.gameObject);
         a = 5;
         Main.ins.m_Map.SpawnPlayer(false);
-        UIBase gamess = UIManger.instance.dicUI["UIGame"].GetComponent<UIBase>();
-        Show(gamess);
+        UIBase uiGame = UIManger.instance.dicUI["UIGame"].GetComponent<UIBase>();
+        Show(uiGame);
 
         a = 5;
         hp.fillAmount = 1;
@@ -172,8 +172,8 @@ public class UIAD : UIBase
         hp.fillAmount = 1;
         num = 0;
         text.text = a.ToString();
-        UIBase gamess = UIManger.instance.dicUI["UIGame"].GetComponent<UIBase>();
-        Show(gamess);
+        UIBase uiGame = UIManger.instance.dicUI["UIGame"].GetComponent<UIBase>();
+        Show(uiGame);
         Hide(this);
     }
 }

@@ -59,11 +59,11 @@ public class UIGame : UIBase
 		textKill = transform.Find("textKill").GetComponent<Text>();
 		texPos = text.transform.localPosition;
 
-		var _get_obj = _obj.GetComponentsInChildren<Scrollbar>();
-		for (int i = 0; i < _get_obj.Length; i++)
+		var _scrollbars = _obj.GetComponentsInChildren<Scrollbar>();
+		for (int i = 0; i < _scrollbars.Length; i++)
 		{
-			sortSlider.Add(_get_obj[i]);
-			sortText.Add(_get_obj[i].transform.Find("Text").GetComponent<Text>());
+			sortSlider.Add(_scrollbars[i]);
+			sortText.Add(_scrollbars[i].transform.Find("Text").GetComponent<Text>());
 		}
 
 		SetFristScore();
@@ -89,7 +89,7 @@ public class UIGame : UIBase
 
 
 		_show_Score.text = "0.66%";
-		List<string> path = new List<string>()
+		List<string> names = new List<string>()
 		{
 		"Marine",
 		"Venita",
@@ -102,8 +102,8 @@ public class UIGame : UIBase
 
 		for (int i = 0; i < sortSlider.Count; i++)
 		{
-			// path must hold at least as many names as there are ranking rows.
-			sortText[i].text = (i + 1) + "_0.66%" + path[i] + "  ";
+			// names must hold at least one entry per ranking row.
+			sortText[i].text = (i + 1) + "_0.66%" + names[i] + "  ";
 			sortText[i].color = Color.black;
 			// The fourth row starts hidden; UpdateAllScore decides later whether it shows.
 			if (i == 3) sortSlider[3].gameObject.SetActive(false);
@@ -144,8 +144,8 @@ public class UIGame : UIBase
 	void KillMySelf(float score, int kill, string c, Color color)
 	{
 
-		UIBase _endHide = UIManger.instance.dicUI["UIEnd"].GetComponent<UIBase>();
-		Show(_endHide);
+		UIBase _uiEnd = UIManger.instance.dicUI["UIEnd"].GetComponent<UIBase>();
+		Show(_uiEnd);
 		string _score = score.ToString("F2");
 
 

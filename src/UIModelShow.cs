@@ -14,18 +14,18 @@ public class UIModelShow : MonoBehaviour
     {
         // Starts with the stored player colour index.
         int key = ColorManager.Instance.PlayerColorIndex;
-        Color withDrawalColor =ColorManager.Instance. GetColorForIndex(key);
+        Color color =ColorManager.Instance. GetColorForIndex(key);
         MeshRenderer cubeMs = cube.transform.GetComponent<MeshRenderer>();
-        cubeMs.material.color = withDrawalColor;
+        cubeMs.material.color = color;
 
     }
     void RandomeColor()
     {
         // SetPlayerColor returns the new index, which then picks the colour.
         int key = ColorManager.Instance. SetPlayerColor();
-        Color withDrawalColor = ColorManager.Instance.GetColorForIndex(key);
+        Color color = ColorManager.Instance.GetColorForIndex(key);
         MeshRenderer cubeMs = cube.transform.GetComponent<MeshRenderer>();
-        cubeMs.material.color = withDrawalColor;
+        cubeMs.material.color = color;
 
     }
     private void FixedUpdate()

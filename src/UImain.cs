@@ -35,8 +35,8 @@ public class UImain : UIBase
 
 		TransMyName();
 
-		UIBase _getHide = UIManger.instance.dicUI["UIGame"].GetComponent<UIBase>();
-		Show(_getHide);
+		UIBase _uiGame = UIManger.instance.dicUI["UIGame"].GetComponent<UIBase>();
+		Show(_uiGame);
 		// Starts the game when the map is inactive. Otherwise it respawns the player and resets
 		// the score display to 0.66% and 0 kills.
 		if (!Main.ins.m_Map.gameObject.activeSelf)
@@ -66,18 +66,18 @@ public class UImain : UIBase
 
 	void ShowName()
 	{
-		string _path = PlayData.GetPlayerName();
-		if (_path == null || _path == string.Empty) _get_Name.placeholder.GetComponent<Text>().text = "Guest_5656";
-		else _get_Name.placeholder.GetComponent<Text>().text = _path;
+		string _name = PlayData.GetPlayerName();
+		if (_name == null || _name == string.Empty) _get_Name.placeholder.GetComponent<Text>().text = "Guest_5656";
+		else _get_Name.placeholder.GetComponent<Text>().text = _name;
 
 	}
 	void TransMyName()
 	{
-		string _path = _get_Name.text;
+		string _name = _get_Name.text;
 		// An empty field keeps the stored name instead of overwriting it.
-		if (_path != null && _path != string.Empty)
+		if (_name != null && _name != string.Empty)
 		{
-			PlayData.TransPlayerName(_path);
+			PlayData.TransPlayerName(_name);
 		}
 	}
 
