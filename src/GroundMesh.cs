@@ -262,8 +262,7 @@ public class GroundMesh : MonoBehaviour
             if (Main.ins.m_Map.StartCutNew)
             {
                 g.transform.position = new Vector3(vertices2D[i].x, vertices2D[i].y);
-                var ss = Vector2.zero;
-                var dirToTarget = (Vector3)ss - Vector3.zero;
+                var dirToTarget = Vector3.zero;
                 float angle1 = Mathf.Atan2(dirToTarget.z, dirToTarget.x) * Mathf.Rad2Deg;
                 g.transform.rotation = Quaternion.AngleAxis(angle1, Vector3.forward);
                 g.transform.position -= g.transform.up * 0.5f;

@@ -24,7 +24,7 @@ public class IA : MonoBehaviour {
     private Vector2 _wanderDistance = new Vector2(1, 3);
     private bool _computingPath;
 
-    //New Part 遊走路线控制
+    //遊走路线控制
     //检测玩家（前方 两个斜方）
     List<Vector3> ChooseAvoidingPath()
     {
@@ -105,7 +105,6 @@ public class IA : MonoBehaviour {
     public void ChooseDestinations()
     {
 
-        //========new code ========
         //万一突然雷达和寻路都没了，先清除列表
         _waypoints.Clear();
 
